@@ -70,7 +70,7 @@ namespace ZALRATIA
             back = content.Load<Texture2D>("UI/BackButton");
             buytex = content.Load<Texture2D>("UI/xtopurchase");
             forward = content.Load<Texture2D>("UI/leveltry_next_icon");
-            swish = content.Load<SoundEffect>("AudioData/Button_press");
+            swish = content.Load<SoundEffect>("AudioData/Button_Press");
             totalScore = ScoreManager.Instance().GetData("LevelSaves");
             ScoreManager.Instance().GetData("LevelSaves");
             arrival = new ChapterButton(thaarrival, funinsunLocked, -1, false, swish, totalScore, 63);

@@ -68,7 +68,7 @@ namespace ZALRATIA
             GameStateManagement.GameScreen[] gss=ScreenManager.GetScreens();
             foreach (BackgroundScreen gs in gss) 
             {
-                gs.changeBG("levelSelectionBG");
+                gs.changeBG("LevelSelectionBG");
                 break;
             }
             selectSound.Play();
@@ -291,7 +291,7 @@ namespace ZALRATIA
                 GameStateManagement.GameScreen[] gss = ScreenManager.GetScreens();
                 foreach (BackgroundScreen gs in gss)
                 {
-                    gs.changeBG("levelSelectionBG");
+                    gs.changeBG("LevelSelectionBG");
                     break;
                 }
                 // The menu music stops before chapter selection opens.

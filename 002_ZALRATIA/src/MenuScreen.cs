@@ -25,6 +25,11 @@ namespace ZALRATIA
         private Sprite bg;
         private Microsoft.Xna.Framework.Content.ContentManager content;
 
+        /// <summary>
+        /// A batch of the screen's own, for screens that draw apart from the menu.
+        /// </summary>
+        protected SpriteBatch spriteBatch;
+
         InputAction menuUp;
         InputAction menuDown;
         InputAction menuSelect;
