@@ -5,6 +5,7 @@ using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using GameStateManagement;
+using LevelLib;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -115,6 +116,22 @@ namespace ZALRATIA.Tests
                     return (T)field.GetValue(owner);
             }
             throw new MissingFieldException(owner.GetType().Name, name);
+        }
+
+        /// <summary>
+        /// Ends a run of the level with the score, thresholds 1000 and 3000, as a won level saves
+        /// it; returns the saves from before.
+        /// </summary>
+        internal ScoreData Play(int levelNo, int score)
+        {
+            ScoreManager scores = ScoreManager.Instance(Screens, levelNo);
+            scores.Update();
+            scores.Update();
+            ScoreData before = Storage.LoadData("LevelSaves");
+            scores.SetCP(new[] { 1000, 3000 });
+            scores.AddScores(score);
+            scores.SaveScores();
+            return before;
         }
 
         public void Dispose()

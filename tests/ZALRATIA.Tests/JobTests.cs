@@ -119,6 +119,10 @@ namespace ZALRATIA.Tests
             Guide.IsTrialMode = false;
             try
             {
+                for (int level = 22; level <= 42; level++)
+                {
+                    game.Play(level, 5000);
+                }
                 ScoreManager.Instance(game.Screens, 1);
                 FunInDaSun selection = new FunInDaSun();
                 game.Open(new BackgroundScreen("LevelSelectionBG"), selection);
@@ -140,16 +144,12 @@ namespace ZALRATIA.Tests
                 Assert.True(first.OnView);
                 Assert.InRange(first.position.X, 140, 160);
 
-                game.Press(Keys.Up);
-                game.Press(Keys.Up);
-                for (int i = 0; i < 6; i++)
-                {
-                    game.Press(Keys.Left);
-                }
-                Assert.Equal(0, selection.selectedEntry);
+                game.Press(Keys.Right);
+                game.Step(60);
+                Assert.True(second.OnView);
                 game.Press(Keys.Enter);
                 game.StepUntil(() => game.Top is GameplayScreen, 5);
-                Assert.Equal(22, GameFixture.Field<int>(game.Top, "LevelNo"));
+                Assert.Equal(43, GameFixture.Field<int>(game.Top, "LevelNo"));
             }
             finally
             {

@@ -20,16 +20,16 @@ namespace ZALRATIA.Tests
         [Fact]
         public void ScoresAreSavedOnlyWhenTheyBeatTheBestAndMoveTheChapterTotals()
         {
-            ScoreData before = Play(23, 3500);
+            ScoreData before = game.Play(23, 3500);
             ScoreData first = Storage.LoadData("LevelSaves");
             Assert.Equal(new[] { 3500, 3 }, new[] { first.score[23], first.stars[23] });
             Assert.Equal(before.totalScoreC2 + 3500, first.totalScoreC2);
             Assert.Equal(before.totalStarsC2 + 3, first.totalStarsC2);
 
-            Play(23, 2000);
+            game.Play(23, 2000);
             Assert.Equal(3500, Storage.LoadData("LevelSaves").score[23]);
 
-            Play(23, 2500 + 3500);
+            game.Play(23, 2500 + 3500);
             ScoreData better = Storage.LoadData("LevelSaves");
             Assert.Equal(first.totalScoreC2 + 2500, better.totalScoreC2);
             Assert.Equal(first.totalStarsC2, better.totalStarsC2);
@@ -41,8 +41,8 @@ namespace ZALRATIA.Tests
             Guide.IsTrialMode = false;
             try
             {
-                Play(1, 5000);
-                Play(2, 5000);
+                game.Play(1, 5000);
+                game.Play(2, 5000);
                 ScoreManager.Instance(game.Screens, 1);
                 LevelSelection selection = new LevelSelection();
                 game.Open(new BackgroundScreen("LevelSelectionBG"), selection);
@@ -60,7 +60,7 @@ namespace ZALRATIA.Tests
         [Fact]
         public void TrialButtonsPlayTheTrialLevelsOnceTheLevelBeforeHasStars()
         {
-            Play(3, 5000);
+            game.Play(3, 5000);
             ScoreManager.Instance(game.Screens, 1);
             LevelSelection selection = new LevelSelection();
             game.Open(new BackgroundScreen("LevelSelectionTrialBG"), selection);
@@ -71,22 +71,6 @@ namespace ZALRATIA.Tests
             game.Press(Keys.Enter);
             game.StepUntil(() => game.Top is GameplayScreen, 5);
             Assert.Equal(14, GameFixture.Field<int>(game.Top, "LevelNo"));
-        }
-
-        /// <summary>
-        /// Ends a run of the level with the score, thresholds 1000 and 3000, as a won level saves
-        /// it; returns the saves from before.
-        /// </summary>
-        ScoreData Play(int levelNo, int score)
-        {
-            ScoreManager scores = ScoreManager.Instance(game.Screens, levelNo);
-            scores.Update();
-            scores.Update();
-            ScoreData before = Storage.LoadData("LevelSaves");
-            scores.SetCP(new[] { 1000, 3000 });
-            scores.AddScores(score);
-            scores.SaveScores();
-            return before;
         }
     }
 }
