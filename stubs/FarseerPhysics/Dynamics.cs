@@ -87,7 +87,7 @@ namespace FarseerPhysics.Dynamics
             Inner = inner;
             inner.Tag = this;
             inner.OnCollision += (a, b, contact) =>
-                OnCollision == null || OnCollision(new Fixture(a), new Fixture(b), new Contacts.Contact(contact));
+                OnCollision == null || OnCollision(new Fixture(a), new Fixture(b), new Contacts.Contact());
         }
 
         public Vector2 Position
@@ -182,14 +182,11 @@ namespace FarseerPhysics.Dynamics
 
 namespace FarseerPhysics.Dynamics.Contacts
 {
+    /// <summary>
+    /// The contact handed to collision handlers; the game reads nothing of it.
+    /// </summary>
     public class Contact
     {
-        internal readonly Aether.Dynamics.Contacts.Contact Inner;
-
-        internal Contact(Aether.Dynamics.Contacts.Contact inner)
-        {
-            Inner = inner;
-        }
     }
 }
 
