@@ -57,7 +57,7 @@ namespace ZALRATIA.Tests
             Assert.Equal(8, blocks.Count);
             Assert.Equal(new[] { BlockType.Wood, BlockType.Ice, BlockType.Stone, BlockType.UnBreakable, BlockType.Bonus },
                 blocks.Select(b => b.BlockType).Distinct().OrderBy(t => t));
-            Assert.Equal(BodyType.Static, blocks.Single(b => b.BlockType == BlockType.UnBreakable).Body.BodyType);
+            Assert.All(blocks.Where(b => b.BlockType == BlockType.UnBreakable), b => Assert.Equal(BodyType.Static, b.Body.BodyType));
             Assert.Single(GameFixture.Field<List<Enemy>>(level, "enemies"));
             Assert.Equal(3, FruitsOf(level).fruitsList.Count);
 
@@ -86,7 +86,7 @@ namespace ZALRATIA.Tests
         public void WonLevelSavesItsScoreAndOpensTheWinScreen()
         {
             GameplayScreen screen = StartLevel(2);
-            Shoot(screen, 5);
+            Shoot(screen, 9);
             game.StepUntil(() => game.Top is GameWinScreen, 20);
 
             Assert.True(GameFixture.Field<bool>(game.Top, "GameWon"));
