@@ -75,7 +75,7 @@ namespace GameStateManagement
 
         public override void Draw(GameTime gameTime)
         {
-            foreach (GameScreen screen in GetScreens())
+            foreach (GameScreen screen in screens)
             {
                 if (screen.ScreenState != ScreenState.Hidden)
                 {
