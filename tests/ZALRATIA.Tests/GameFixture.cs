@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using FarseerPhysics.Dynamics;
 using GameStateManagement;
 using LevelLib;
 using Xunit;
@@ -95,9 +98,38 @@ namespace ZALRATIA.Tests
         /// </summary>
         internal void Release(Buttons button)
         {
+            Give(Top, new GamePadState(), Pad(Vector2.Zero, button));
+        }
+
+        /// <summary>
+        /// Hands the pad states of this frame and the last to the screen, then steps a frame.
+        /// </summary>
+        internal void Give(GameScreen screen, GamePadState current, GamePadState last = new GamePadState())
+        {
             InputState input = new InputState();
-            input.LastGamePadStates[0] = Pad(Vector2.Zero, button);
-            Top.HandleInput(Time, input);
+            input.CurrentGamePadStates[0] = current;
+            input.LastGamePadStates[0] = last;
+            screen.HandleInput(Time, input);
+            Step(1);
+        }
+
+        /// <summary>
+        /// Keys held down for one frame, on the keyboard itself too, since the sling reads it.
+        /// </summary>
+        internal void Hold(GameScreen screen, params Keys[] keys)
+        {
+            List<Keys> down = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            down.AddRange(keys);
+            try
+            {
+                InputState input = new InputState();
+                input.CurrentKeyboardStates[0] = new KeyboardState(keys);
+                screen.HandleInput(Time, input);
+            }
+            finally
+            {
+                down.Clear();
+            }
             Step(1);
         }
 
@@ -109,11 +141,21 @@ namespace ZALRATIA.Tests
 
         internal static T Field<T>(object owner, string name)
         {
+            return (T)FieldOf(owner, name).GetValue(owner);
+        }
+
+        internal static void SetField(object owner, string name, object value)
+        {
+            FieldOf(owner, name).SetValue(owner, value);
+        }
+
+        static FieldInfo FieldOf(object owner, string name)
+        {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)
             {
                 FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
                 if (field != null)
-                    return (T)field.GetValue(owner);
+                    return field;
             }
             throw new MissingFieldException(owner.GetType().Name, name);
         }
@@ -132,6 +174,100 @@ namespace ZALRATIA.Tests
             scores.AddScores(score);
             scores.SaveScores();
             return before;
+        }
+
+        /// <summary>
+        /// Deletes the saves of the trial and of the full version.
+        /// </summary>
+        internal void ClearSaves()
+        {
+            foreach (string container in new[] { "ZALRATIA", "ZALRATIATrial" })
+            {
+                string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), container);
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        /// <summary>
+        /// The full version until disposed.
+        /// </summary>
+        internal IDisposable FullVersion()
+        {
+            Guide.IsTrialMode = false;
+            return new TrialAgain();
+        }
+
+        sealed class TrialAgain : IDisposable
+        {
+            public void Dispose()
+            {
+                Guide.IsTrialMode = true;
+            }
+        }
+
+        internal MainMenuScreen OpenMainMenu()
+        {
+            Open(new BackgroundScreen("startmenu_background"), new StartScreen());
+            Press(Keys.Enter);
+            Step(40);
+            return (MainMenuScreen)Top;
+        }
+
+        internal List<MenuEntry> EntriesOf(GameScreen menu)
+        {
+            return Field<List<MenuEntry>>(menu, "menuEntries");
+        }
+
+        internal string Background
+        {
+            get { return Field<string>(Screens.GetScreens()[0], "bg"); }
+        }
+
+        /// <summary>
+        /// Opens the level and waits for the intro pan and the first fruit in the sling.
+        /// </summary>
+        internal GameplayScreen StartLevel(int levelNo)
+        {
+            GameplayScreen screen = new GameplayScreen(levelNo);
+            Open(screen);
+            StepUntil(() => screen.Camera.CameraState == CamState.IdleLeft, 6);
+            if (Top is HowToPlay)
+            {
+                Press(Keys.Enter);
+                StepUntil(() => Top == screen, 2);
+            }
+            StepUntil(() => FruitsOf(screen).GetFruit().FState == FruitState.Idle, 2);
+            return screen;
+        }
+
+        /// <summary>
+        /// A full pull of the stick, the fruit flying off at the given angle above the horizon.
+        /// </summary>
+        internal void Shoot(GameplayScreen screen, double degrees)
+        {
+            double angle = degrees * Math.PI / 180;
+            Give(screen, Pad(new Vector2(-(float)Math.Cos(angle), -(float)Math.Sin(angle))));
+            Give(screen, Pad(Vector2.Zero, Buttons.A));
+        }
+
+        /// <summary>
+        /// A new press of the pad button in the level.
+        /// </summary>
+        internal void Tap(GameplayScreen screen, Buttons button)
+        {
+            Give(screen, Pad(Vector2.Zero));
+            Give(screen, Pad(Vector2.Zero, button));
+        }
+
+        internal static Level LevelOf(GameplayScreen screen)
+        {
+            return Field<Level>(Field<LevelManager>(screen, "levelMan"), "lvl1");
+        }
+
+        internal static FruitManager FruitsOf(GameplayScreen screen)
+        {
+            return Field<FruitManager>(LevelOf(screen), "fruitManager");
         }
 
         public void Dispose()

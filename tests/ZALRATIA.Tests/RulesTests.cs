@@ -1,7 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using FarseerPhysics.Dynamics;
+using GameStateManagement;
 using LevelLib;
 using Xunit;
 
@@ -38,9 +42,9 @@ namespace ZALRATIA.Tests
         [Fact]
         public void FullVersionLocksEveryLevelAfterTheFirstOneWithoutStars()
         {
-            Guide.IsTrialMode = false;
-            try
+            using (game.FullVersion())
             {
+                game.ClearSaves();
                 game.Play(1, 5000);
                 game.Play(2, 5000);
                 ScoreManager.Instance(game.Screens, 1);
@@ -51,26 +55,92 @@ namespace ZALRATIA.Tests
                 Assert.Equal(21, entries.Count);
                 Assert.Equal(new[] { 1, 2, 3 }, entries.Cast<LevelButton>().Where(b => b.unlocked).Select(b => b.lvl));
             }
-            finally
-            {
-                Guide.IsTrialMode = true;
-            }
         }
 
         [Fact]
         public void TrialButtonsPlayTheTrialLevelsOnceTheLevelBeforeHasStars()
         {
+            game.ClearSaves();
+            Assert.Equal(new[] { 1 }, TrialButtons().Where(b => b.unlocked).Select(b => b.lvl));
             game.Play(3, 5000);
-            ScoreManager.Instance(game.Screens, 1);
-            LevelSelection selection = new LevelSelection();
-            game.Open(new BackgroundScreen("LevelSelectionTrialBG"), selection);
-            List<MenuEntry> entries = GameFixture.Field<List<MenuEntry>>(selection, "menuEntries");
-            Assert.True(((LevelButton)entries[3]).unlocked);
+            Assert.Equal(new[] { 1, 4 }, TrialButtons().Where(b => b.unlocked).Select(b => b.lvl));
 
+            LevelSelection selection = (LevelSelection)game.Top;
             selection.selectedEntry = 3;
             game.Press(Keys.Enter);
             game.StepUntil(() => game.Top is GameplayScreen, 5);
             Assert.Equal(14, GameFixture.Field<int>(game.Top, "LevelNo"));
+        }
+
+        IEnumerable<LevelButton> TrialButtons()
+        {
+            ScoreManager.Instance(game.Screens, 1);
+            game.Open(new BackgroundScreen("LevelSelectionTrialBG"), new LevelSelection());
+            return game.EntriesOf(game.Top).Cast<LevelButton>();
+        }
+
+        [Fact]
+        public void StarsNeedMoreThanEachThreshold()
+        {
+            ScoreManager scores = ScoreManager.Instance(game.Screens, 1);
+            scores.SetCP(new[] { 1000, 3000 });
+            int[] stars = new[] { 1000, 1, 1999, 1 }.Select(points =>
+            {
+                scores.AddScores(points);
+                return scores.GetStars();
+            }).ToArray();
+            Assert.Equal(new[] { 1, 2, 2, 3 }, stars);
+        }
+
+        [Fact]
+        public void BlocksTakeDamageByMaterialAndPayTheirScoreWhenTheyBreak()
+        {
+            GameplayScreen screen = new GameplayScreen(1);
+            game.Open(screen);
+            List<BreakableBlock> blocks = GameFixture.Field<List<BreakableBlock>>(GameFixture.LevelOf(screen), "blocks");
+            BreakableBlock wood = blocks.First(b => b.BlockType == BlockType.Wood);
+            BreakableBlock ice = blocks.First(b => b.BlockType == BlockType.Ice);
+            BreakableBlock stone = blocks.First(b => b.BlockType == BlockType.Stone);
+            BreakableBlock pillar = blocks.First(b => b.BlockType == BlockType.UnBreakable);
+
+            float[] losses = new[] { Hit(ice, wood, 3), Hit(wood, ice, 3), Hit(stone, wood, 3), Hit(pillar, stone, 3), Hit(ice, wood, 0.5f) };
+            Assert.Equal(new float[] { 9, 9, 9, 0, 0 }, losses);
+
+            ScoreManager scores = ScoreManager.Instance();
+            int before = scores.GetScore();
+            Assert.Equal(48, Hit(ice, stone, 3));
+            Assert.True(GameFixture.Field<float>(ice, "health") < 0);
+            ice.Update(game.Time);
+            Assert.Equal(20 + Convert.ToInt32(ice.blockDetail.details.Split(',')[2]), scores.GetScore() - before);
+        }
+
+        /// <summary>
+        /// The block is hit by the other one, moving at the given speed; returns the health lost.
+        /// </summary>
+        static float Hit(BreakableBlock block, BreakableBlock by, float speed)
+        {
+            float health = GameFixture.Field<float>(block, "health");
+            block.Body.ResetDynamics();
+            by.Body.LinearVelocity = new Vector2(speed, 0);
+            block.CollisionHandler(new Fixture(block.Body.Inner.FixtureList[0]), new Fixture(by.Body.Inner.FixtureList[0]), null);
+            return health - GameFixture.Field<float>(block, "health");
+        }
+
+        [Fact]
+        public void ResultScreenGoesOnInTheTrialOrder()
+        {
+            int[] next = new[] { 2, 3, 14, 10, 22 }.Select(levelNo =>
+            {
+                game.Open(new LevelTests(game).WinScreen(levelNo));
+                game.Release(Buttons.Y);
+                game.StepUntil(() => game.Top is GameplayScreen, 5);
+                return GameFixture.Field<int>(game.Top, "LevelNo");
+            }).ToArray();
+            Assert.Equal(new[] { 3, 14, 10, 22, 58 }, next);
+
+            game.Open(new LevelTests(game).WinScreen(58));
+            game.Release(Buttons.Y);
+            game.StepUntil(() => game.Top is LevelSelection, 5);
         }
     }
 }
