@@ -166,14 +166,25 @@ namespace ZALRATIA.Tests
         /// </summary>
         internal ScoreData Play(int levelNo, int score)
         {
-            ScoreManager scores = ScoreManager.Instance(Screens, levelNo);
-            scores.Update();
-            scores.Update();
+            ScoreManager scores = Scores(levelNo);
             ScoreData before = Storage.LoadData("LevelSaves");
             scores.SetCP(new[] { 1000, 3000 });
             scores.AddScores(score);
             scores.SaveScores();
             return before;
+        }
+
+        /// <summary>
+        /// A new score manager for the level, which has read the saves as the menus' one does.
+        /// </summary>
+        internal ScoreManager Scores(int levelNo)
+        {
+            ScoreManager scores = ScoreManager.Instance(Screens, levelNo);
+            for (int i = 0; i < 3; i++)
+            {
+                scores.Update();
+            }
+            return scores;
         }
 
         /// <summary>

@@ -329,7 +329,7 @@ namespace ZALRATIA.Tests
 
         internal GameWinScreen WinScreen(int levelNo)
         {
-            ScoreManager.Instance(game.Screens, levelNo);
+            game.Scores(levelNo);
             Texture2D cleared = game.Game.Content.Load<Texture2D>("UI/level_cleared");
             return new GameWinScreen(" ", new Sprite(cleared), new GameplayScreen(levelNo), levelNo, true, null);
         }

@@ -125,7 +125,7 @@ namespace ZALRATIA.Tests
         {
             using (game.FullVersion())
             {
-                ScoreManager.Instance(game.Screens, 1);
+                game.Scores(1);
                 ChapterSelection chapters = new ChapterSelection();
                 LevelSelection levels = new LevelSelection();
                 game.Open(new BackgroundScreen("LevelSelectionBG"), chapters, levels);
@@ -151,7 +151,7 @@ namespace ZALRATIA.Tests
                 {
                     game.Play(level, 5000);
                 }
-                ScoreManager.Instance(game.Screens, 1);
+                game.Scores(1);
                 FunInDaSun selection = new FunInDaSun();
                 game.Open(new BackgroundScreen("LevelSelectionBG"), selection);
                 List<MenuEntry> entries = game.EntriesOf(selection);
@@ -219,12 +219,7 @@ namespace ZALRATIA.Tests
 
             typeof(Storage).GetField("storageDevice", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Storage.result = null;
-            ScoreManager scores = ScoreManager.Instance(game.Screens, 6);
-            for (int i = 0; i < 3; i++)
-            {
-                scores.Update();
-            }
-            Assert.Equal(6666, scores.GetHighscore());
+            Assert.Equal(6666, game.Scores(6).GetHighscore());
             using (game.FullVersion())
             {
                 Assert.Equal(1234, Storage.LoadData("LevelSaves").score[6]);

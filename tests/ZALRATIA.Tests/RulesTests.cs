@@ -47,7 +47,7 @@ namespace ZALRATIA.Tests
                 game.ClearSaves();
                 game.Play(1, 5000);
                 game.Play(2, 5000);
-                ScoreManager.Instance(game.Screens, 1);
+                game.Scores(1);
                 LevelSelection selection = new LevelSelection();
                 game.Open(new BackgroundScreen("LevelSelectionBG"), selection);
 
@@ -65,16 +65,24 @@ namespace ZALRATIA.Tests
             game.Play(3, 5000);
             Assert.Equal(new[] { 1, 4 }, TrialButtons().Where(b => b.unlocked).Select(b => b.lvl));
 
-            LevelSelection selection = (LevelSelection)game.Top;
-            selection.selectedEntry = 3;
-            game.Press(Keys.Enter);
-            game.StepUntil(() => game.Top is GameplayScreen, 5);
-            Assert.Equal(14, GameFixture.Field<int>(game.Top, "LevelNo"));
+            foreach (int levelNo in new[] { 1, 2, 14, 10, 22 })
+            {
+                game.Play(levelNo, 5000);
+            }
+            int[] played = Enumerable.Range(0, 7).Select(button =>
+            {
+                Assert.True(TrialButtons().All(b => b.unlocked));
+                ((LevelSelection)game.Top).selectedEntry = button;
+                game.Press(Keys.Enter);
+                LoadingScreen loading = Assert.IsType<LoadingScreen>(game.Top);
+                return GameFixture.Field<int>(GameFixture.Field<GameScreen[]>(loading, "screensToLoad")[0], "LevelNo");
+            }).ToArray();
+            Assert.Equal(new[] { 1, 2, 3, 14, 10, 22, 58 }, played);
         }
 
         IEnumerable<LevelButton> TrialButtons()
         {
-            ScoreManager.Instance(game.Screens, 1);
+            game.Scores(1);
             game.Open(new BackgroundScreen("LevelSelectionTrialBG"), new LevelSelection());
             return game.EntriesOf(game.Top).Cast<LevelButton>();
         }
@@ -82,7 +90,7 @@ namespace ZALRATIA.Tests
         [Fact]
         public void StarsNeedMoreThanEachThreshold()
         {
-            ScoreManager scores = ScoreManager.Instance(game.Screens, 1);
+            ScoreManager scores = game.Scores(1);
             scores.SetCP(new[] { 1000, 3000 });
             int[] stars = new[] { 1000, 1, 1999, 1 }.Select(points =>
             {
