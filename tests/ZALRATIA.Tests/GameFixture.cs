@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using FarseerPhysics.Dynamics;
 using GameStateManagement;
@@ -87,10 +88,7 @@ namespace ZALRATIA.Tests
 
         internal void Press(Keys key)
         {
-            InputState input = new InputState();
-            input.CurrentKeyboardStates[0] = new KeyboardState(key);
-            Top.HandleInput(Time, input);
-            Step(1);
+            Hold(Top, key);
         }
 
         /// <summary>
@@ -223,6 +221,16 @@ namespace ZALRATIA.Tests
             Press(Keys.Enter);
             Step(40);
             return (MainMenuScreen)Top;
+        }
+
+        /// <summary>
+        /// The result screen of a won level, as GameplayScreen opens it.
+        /// </summary>
+        internal GameWinScreen WinScreen(int levelNo)
+        {
+            Scores(levelNo);
+            Texture2D cleared = Game.Content.Load<Texture2D>("UI/level_cleared");
+            return new GameWinScreen(" ", new Sprite(cleared), new GameplayScreen(levelNo), levelNo, true, null);
         }
 
         internal List<MenuEntry> EntriesOf(GameScreen menu)

@@ -318,20 +318,13 @@ namespace ZALRATIA.Tests
         {
             using (game.FullVersion())
             {
-                game.Open(WinScreen(63));
+                game.Open(game.WinScreen(63));
                 game.Release(Buttons.Y);
                 FinalScreen final = Assert.IsType<FinalScreen>(game.Top);
                 game.Give(final, GameFixture.Pad(Vector2.Zero, Buttons.X), GameFixture.Pad(Vector2.Zero, Buttons.X));
                 game.StepUntil(() => game.Top is MainMenuScreen, 5);
                 Assert.Equal("startmenu_background", game.Background);
             }
-        }
-
-        internal GameWinScreen WinScreen(int levelNo)
-        {
-            game.Scores(levelNo);
-            Texture2D cleared = game.Game.Content.Load<Texture2D>("UI/level_cleared");
-            return new GameWinScreen(" ", new Sprite(cleared), new GameplayScreen(levelNo), levelNo, true, null);
         }
 
         [Fact]

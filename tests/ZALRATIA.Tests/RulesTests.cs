@@ -47,13 +47,10 @@ namespace ZALRATIA.Tests
                 game.ClearSaves();
                 game.Play(1, 5000);
                 game.Play(2, 5000);
-                game.Scores(1);
-                LevelSelection selection = new LevelSelection();
-                game.Open(new BackgroundScreen("LevelSelectionBG"), selection);
 
-                List<MenuEntry> entries = GameFixture.Field<List<MenuEntry>>(selection, "menuEntries");
-                Assert.Equal(21, entries.Count);
-                Assert.Equal(new[] { 1, 2, 3 }, entries.Cast<LevelButton>().Where(b => b.unlocked).Select(b => b.lvl));
+                List<LevelButton> buttons = LevelButtons().ToList();
+                Assert.Equal(21, buttons.Count);
+                Assert.Equal(new[] { 1, 2, 3 }, buttons.Where(b => b.unlocked).Select(b => b.lvl));
             }
         }
 
@@ -61,9 +58,9 @@ namespace ZALRATIA.Tests
         public void TrialButtonsPlayTheTrialLevelsOnceTheLevelBeforeHasStars()
         {
             game.ClearSaves();
-            Assert.Equal(new[] { 1 }, TrialButtons().Where(b => b.unlocked).Select(b => b.lvl));
+            Assert.Equal(new[] { 1 }, LevelButtons().Where(b => b.unlocked).Select(b => b.lvl));
             game.Play(3, 5000);
-            Assert.Equal(new[] { 1, 4 }, TrialButtons().Where(b => b.unlocked).Select(b => b.lvl));
+            Assert.Equal(new[] { 1, 4 }, LevelButtons().Where(b => b.unlocked).Select(b => b.lvl));
 
             foreach (int levelNo in new[] { 1, 2, 14, 10, 22 })
             {
@@ -71,7 +68,7 @@ namespace ZALRATIA.Tests
             }
             int[] played = Enumerable.Range(0, 7).Select(button =>
             {
-                Assert.True(TrialButtons().All(b => b.unlocked));
+                Assert.True(LevelButtons().All(b => b.unlocked));
                 ((LevelSelection)game.Top).selectedEntry = button;
                 game.Press(Keys.Enter);
                 LoadingScreen loading = Assert.IsType<LoadingScreen>(game.Top);
@@ -80,10 +77,13 @@ namespace ZALRATIA.Tests
             Assert.Equal(new[] { 1, 2, 3, 14, 10, 22, 58 }, played);
         }
 
-        IEnumerable<LevelButton> TrialButtons()
+        /// <summary>
+        /// The chapter one grid as it opens now; it picks its own background.
+        /// </summary>
+        IEnumerable<LevelButton> LevelButtons()
         {
             game.Scores(1);
-            game.Open(new BackgroundScreen("LevelSelectionTrialBG"), new LevelSelection());
+            game.Open(new BackgroundScreen("LevelSelectionBG"), new LevelSelection());
             return game.EntriesOf(game.Top).Cast<LevelButton>();
         }
 
@@ -139,14 +139,14 @@ namespace ZALRATIA.Tests
         {
             int[] next = new[] { 2, 3, 14, 10, 22 }.Select(levelNo =>
             {
-                game.Open(new LevelTests(game).WinScreen(levelNo));
+                game.Open(game.WinScreen(levelNo));
                 game.Release(Buttons.Y);
                 game.StepUntil(() => game.Top is GameplayScreen, 5);
                 return GameFixture.Field<int>(game.Top, "LevelNo");
             }).ToArray();
             Assert.Equal(new[] { 3, 14, 10, 22, 58 }, next);
 
-            game.Open(new LevelTests(game).WinScreen(58));
+            game.Open(game.WinScreen(58));
             game.Release(Buttons.Y);
             game.StepUntil(() => game.Top is LevelSelection, 5);
         }
