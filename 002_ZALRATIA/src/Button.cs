@@ -1,7 +1,7 @@
 namespace ZALRATIA
 {
     /// <summary>
-    /// A menu entry that reacts to a tap.
+    /// A menu entry with an OnTapped hook, empty here, for subclasses such as BooleanButton to override.
     /// </summary>
     class Button : MenuEntry
     {

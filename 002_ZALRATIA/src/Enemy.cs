@@ -125,7 +125,7 @@ namespace ZALRATIA
         {
             
             // Passing the right-hand limit counts as a kill.
-            if (Body.Position.X > ConvertUnits.ToDisplayUnits(650))
+            if (Body.Position.X > ConvertUnits.ToSimUnits(650))
             {
                 health = 0;
             }

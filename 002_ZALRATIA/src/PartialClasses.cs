@@ -35,7 +35,7 @@ namespace ZALRATIA
     partial class GameplayScreen
     {
         /// <summary>
-        /// Draws the score and the purchase hint in screen space, outside the camera.
+        /// Draws the purchase hint in screen space, outside the camera.
         /// </summary>
         SpriteBatch scoreBatch;
     }

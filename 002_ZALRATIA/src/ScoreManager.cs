@@ -68,8 +68,8 @@ namespace ZALRATIA
             numbers = content.Load<SpriteFont>("asd");
             scoreD = new LevelLib.ScoreData(0,0);
             score = 0;
-            // Levels below 23 count toward chapter 1 totals, all others toward chapter 2.
-            if (LvlNo < 23)
+            // Levels below 22 count toward chapter 1 totals, all others toward chapter 2.
+            if (LvlNo < 22)
             {
                 Chapter = 1;
             }

@@ -75,7 +75,7 @@ namespace ZALRATIA
             foreach (Sparkle sparkle in sparkles)
             {
                 Rectangle area = new Rectangle((int)sparkle.Position.X - sparkle.Size / 2, (int)sparkle.Position.Y - sparkle.Size / 2, sparkle.Size, sparkle.Size);
-                spriteBatch.Draw(texture, area, sparkle.Color * (1f - sparkle.Age / Lifetime));
+                spriteBatch.Draw(texture, area, sparkle.Color);
             }
         }
 

@@ -18,7 +18,6 @@ namespace FarseerPhysics.Dynamics
     [Flags]
     public enum Category
     {
-        None = 0,
         Cat1 = 1,
         Cat10 = 1 << 9,
     }

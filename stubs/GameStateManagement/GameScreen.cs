@@ -1,5 +1,5 @@
-// Replacement for the GameStateManagement library that the game's screens derive from, written
-// from its callers: a screen with transitions, popups, focus and exiting.
+// Replacement for the GameStateManagement library's screen, which the game's screens derive from:
+// a screen with transitions, popups, focus and exiting.
 using System;
 using Microsoft.Xna.Framework;
 

@@ -1,4 +1,5 @@
-// Replacement for the GameStateManagement library's input helpers, written from their callers.
+// Replacement for the GameStateManagement library's input helpers: the keys and pads
+// of four players, and input actions.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 

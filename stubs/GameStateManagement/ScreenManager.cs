@@ -1,4 +1,5 @@
-// Replacement for the GameStateManagement library's screen stack, written from its callers.
+// Replacement for the GameStateManagement library's screen stack, which updates and
+// draws the screens.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

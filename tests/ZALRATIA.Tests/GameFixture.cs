@@ -142,11 +142,6 @@ namespace ZALRATIA.Tests
             return (T)FieldOf(owner, name).GetValue(owner);
         }
 
-        internal static void SetField(object owner, string name, object value)
-        {
-            FieldOf(owner, name).SetValue(owner, value);
-        }
-
         static FieldInfo FieldOf(object owner, string name)
         {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)

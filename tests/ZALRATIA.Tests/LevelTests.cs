@@ -157,6 +157,20 @@ namespace ZALRATIA.Tests
         }
 
         [Fact]
+        public void EnemyPastTheRightHandLimitDiesForItsScore()
+        {
+            GameplayScreen screen = new GameplayScreen(2);
+            game.Open(screen);
+            Enemy enemy = GameFixture.Field<List<Enemy>>(GameFixture.LevelOf(screen), "enemies")[0];
+            ScoreManager scores = ScoreManager.Instance();
+            int before = scores.GetScore();
+
+            enemy.Body.Position = new Vector2(ConvertUnits.ToSimUnits(900), enemy.Body.Position.Y);
+            game.StepUntil(() => enemy.currentState == EnemyState.Dead, 2);
+            Assert.Equal(5000, scores.GetScore() - before);
+        }
+
+        [Fact]
         public void BSkipsToTheNextFruitOnlyOnceTheFruitIsOff()
         {
             GameplayScreen screen = game.StartLevel(2);

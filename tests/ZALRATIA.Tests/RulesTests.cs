@@ -24,16 +24,21 @@ namespace ZALRATIA.Tests
         [Fact]
         public void ScoresAreSavedOnlyWhenTheyBeatTheBestAndMoveTheChapterTotals()
         {
-            ScoreData before = game.Play(23, 3500);
+            game.ClearSaves();
+            ScoreData before = game.Play(22, 3500);
             ScoreData first = Storage.LoadData("LevelSaves");
-            Assert.Equal(new[] { 3500, 3 }, new[] { first.score[23], first.stars[23] });
+            Assert.Equal(new[] { 3500, 3 }, new[] { first.score[22], first.stars[22] });
             Assert.Equal(before.totalScoreC2 + 3500, first.totalScoreC2);
             Assert.Equal(before.totalStarsC2 + 3, first.totalStarsC2);
+            Assert.Equal(before.totalStarsC1, first.totalStarsC1);
 
-            game.Play(23, 2000);
-            Assert.Equal(3500, Storage.LoadData("LevelSaves").score[23]);
+            game.Play(21, 3500);
+            Assert.Equal(first.totalStarsC1 + 3, Storage.LoadData("LevelSaves").totalStarsC1);
 
-            game.Play(23, 2500 + 3500);
+            game.Play(22, 2000);
+            Assert.Equal(3500, Storage.LoadData("LevelSaves").score[22]);
+
+            game.Play(22, 2500 + 3500);
             ScoreData better = Storage.LoadData("LevelSaves");
             Assert.Equal(first.totalScoreC2 + 2500, better.totalScoreC2);
             Assert.Equal(first.totalStarsC2, better.totalStarsC2);
