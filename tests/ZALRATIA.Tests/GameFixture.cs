@@ -284,6 +284,11 @@ namespace ZALRATIA.Tests
             return Field<FruitManager>(LevelOf(screen), "fruitManager");
         }
 
+        internal static List<Enemy> EnemiesOf(GameplayScreen screen)
+        {
+            return Field<List<Enemy>>(LevelOf(screen), "enemies");
+        }
+
         public void Dispose()
         {
             Game.Dispose();

@@ -142,7 +142,7 @@ namespace ZALRATIA.Tests
         public void PineappleBlastKillsTheEnemyNearItForItsScore()
         {
             Fruit pineapple = Launch(22);
-            Enemy enemy = GameFixture.Field<List<Enemy>>(GameFixture.LevelOf(Screen), "enemies")[0];
+            Enemy enemy = GameFixture.EnemiesOf(Screen)[0];
             ScoreManager scores = ScoreManager.Instance();
             int before = scores.GetScore();
 
@@ -161,7 +161,7 @@ namespace ZALRATIA.Tests
         {
             GameplayScreen screen = new GameplayScreen(2);
             game.Open(screen);
-            Enemy enemy = GameFixture.Field<List<Enemy>>(GameFixture.LevelOf(screen), "enemies")[0];
+            Enemy enemy = GameFixture.EnemiesOf(screen)[0];
             ScoreManager scores = ScoreManager.Instance();
             int before = scores.GetScore();
 
@@ -314,7 +314,7 @@ namespace ZALRATIA.Tests
             using (game.FullVersion())
             {
                 GameplayScreen screen = game.StartLevel(21);
-                foreach (Enemy enemy in GameFixture.Field<List<Enemy>>(GameFixture.LevelOf(screen), "enemies"))
+                foreach (Enemy enemy in GameFixture.EnemiesOf(screen))
                 {
                     enemy.Body.UserData = "Dead";
                 }
