@@ -201,11 +201,12 @@ namespace ZALRATIA
                 uint[] data1 = new uint[texture[0].Width * texture[0].Height];
                 texture[0].GetData(data1);
                 Vertices vert1 = PolygonTools.CreatePolygon(data1, texture[0].Width, false);
-                // Pixel outlines are scaled by 0.01 and shifted by half the texture size / 200.
-                // For a 100x100 texture, this centres the outline as 1x1 around the origin.
-                Vector2 vertScale = new Vector2(0.01f, 0.01f);
+                // Pixel outlines are scaled by 0.01 times the drawn scale and shifted by half that
+                // size. For a 100x100 texture at scale 0.5, this centres the outline as 0.5x0.5
+                // around the origin.
+                Vector2 vertScale = new Vector2(0.01f * scale, 0.01f * scale);
                 vert1.Scale(ref vertScale);
-                vert1.Translate(new Vector2((float)-texture[0].Width / 200f, (float)-texture[0].Height / 200f));
+                vert1.Translate(new Vector2((float)-texture[0].Width * scale / 200f, (float)-texture[0].Height * scale / 200f));
 
                 List<Vertices> vertList = BayazitDecomposer.ConvexPartition(vert1);
                 FixtureFactory.AttachCompoundPolygon(vertList, .8f, Body);

@@ -142,8 +142,8 @@ namespace ZALRATIA
                 ChapWon=content.Load<Texture2D>("UI/ChapWon");
                 gameOverBG=new Sprite(content.Load<Texture2D>("UI/level_cleared"), new Rectangle(0, 0, 1920, 1680));
                 gameLostBG=new Sprite(content.Load<Texture2D>("UI/level_fail"));
-                // The handler is attached on every fresh activation, so the subscription count
-                // grows with each one.
+                // The handler is attached on every fresh activation and detached when the level
+                // ends or the screen is unloaded.
                 MediaPlayer.MediaStateChanged += MediaPlayer_MediaStateChanged;
                 gameLose = levelMan.gameOver;
                 wave = new Song[3];
@@ -170,8 +170,8 @@ namespace ZALRATIA
         }
 
         /// <summary>
-        /// Restarts a random wave track whenever playback leaves the Playing state, so ambient
-        /// sound loops with variety. Errors from Play are swallowed.
+        /// While the level runs, restarts a random wave track whenever playback leaves the Playing
+        /// state, so ambient sound loops with variety. Errors from Play are swallowed.
         /// </summary>
         void MediaPlayer_MediaStateChanged(object sender, EventArgs e)
         {
@@ -435,6 +435,7 @@ namespace ZALRATIA
                 if (LevelNo == 21) { ScreenManager.AddScreen(new ChapterWin(" ", ChapterWonPlaceHolder, this, LevelNo), ControllingPlayer); }
                 //Display ChapterWon Screen
 
+                MediaPlayer.MediaStateChanged -= MediaPlayer_MediaStateChanged;
                 MediaPlayer.Stop();
                 win.Play();
                 EndOfGame = true;
@@ -442,6 +443,7 @@ namespace ZALRATIA
             else if (gameLose && EndOfGame == false)
             {
                 ScreenManager.AddScreen(new GameWinScreen(" ", gameLostBG, this, LevelNo, false, Camera), ControllingPlayer);
+                MediaPlayer.MediaStateChanged -= MediaPlayer_MediaStateChanged;
                 MediaPlayer.Stop();
                 lose.Play();
                 EndOfGame = true;
@@ -573,6 +575,7 @@ namespace ZALRATIA
 
         public override void Unload()
         {
+            MediaPlayer.MediaStateChanged -= MediaPlayer_MediaStateChanged;
             content.Unload();
         }
 

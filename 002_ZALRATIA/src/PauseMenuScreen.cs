@@ -9,6 +9,7 @@ namespace ZALRATIA
     class PauseMenuScreen : MenuScreen
     {
         private Texture2D bg;
+        ContentManager content;
         PauseButton resumeGameMenuEntry;
         PauseButton restartGameMenuEntry;
         PauseButton quitGameMenuEntry;
@@ -42,13 +43,19 @@ namespace ZALRATIA
         public override void Activate(bool instancePreserved)
         {
             spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
-            ContentManager content = new ContentManager(ScreenManager.Game.Services, "Content/UI");
+            content = new ContentManager(ScreenManager.Game.Services, "Content/UI");
             bg = content.Load<Texture2D>("pauseImg");
             resumeGameMenuEntry.LoadContent(content.Load<Texture2D>("pauseback"));//resume
             quitGameMenuEntry.LoadContent(content.Load<Texture2D>("levelIcon"));//changelevel
             restartGameMenuEntry.LoadContent(content.Load<Texture2D>("restartImg"));//reset
             
             base.Activate(instancePreserved);
+        }
+
+        public override void Unload()
+        {
+            content.Unload();
+            spriteBatch.Dispose();
         }
         
         public override void Draw(GameTime gameTime)

@@ -5,11 +5,13 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 using FarseerPhysics;
 using FarseerPhysics.Dynamics;
 using GameStateManagement;
 using LevelLib;
 using Xunit;
+using PolygonShape = nkast.Aether.Physics2D.Collision.Shapes.PolygonShape;
 
 namespace ZALRATIA.Tests
 {
@@ -39,11 +41,23 @@ namespace ZALRATIA.Tests
                 blocks.Select(b => b.BlockType).Distinct().OrderBy(t => t));
             Assert.All(blocks.Where(b => b.BlockType == BlockType.UnBreakable), b => Assert.Equal(BodyType.Static, b.Body.BodyType));
             Assert.Single(GameFixture.Field<List<Enemy>>(level, "enemies"));
+
+            BreakableBlock plank = blocks.First(b => b.blockDetail.details.StartsWith("woodPlank"));
+            BlockDetails outline = plank.blockDetail;
+            outline.details = outline.details.Replace("rect", "traced");
+            BreakableBlock traced = new BreakableBlock(outline, screen.content, screen.world, game.Screens.SpriteBatch, Vector2.One, Vector2.Zero);
+            Assert.Equal(Width(plank), Width(traced), 0.02f);
             Assert.Equal(3, GameFixture.FruitsOf(screen).fruitsList.Count);
 
             ScoreManager scores = ScoreManager.Instance();
             scores.AddScores(8001);
             Assert.Equal(2, scores.GetStars());
+        }
+
+        static float Width(BreakableBlock block)
+        {
+            float[] xs = block.Body.Inner.FixtureList.SelectMany(f => ((PolygonShape)f.Shape).Vertices).Select(v => v.X).ToArray();
+            return xs.Max() - xs.Min();
         }
 
         [Fact]
@@ -217,6 +231,7 @@ namespace ZALRATIA.Tests
             game.StepUntil(() => game.Top is GameWinScreen, 20);
 
             Assert.True(GameFixture.Field<bool>(game.Top, "GameWon"));
+            Assert.Equal(MediaState.Stopped, MediaPlayer.State);
             Assert.True(GameFixture.FruitsOf(screen).monkeyWin);
             int score = ScoreManager.Instance().GetScore();
             Assert.True(score > 20000, "the two unused fruits bring 10000 each");
@@ -239,6 +254,7 @@ namespace ZALRATIA.Tests
             }
             game.StepUntil(() => game.Top is GameWinScreen, 20);
             Assert.False(GameFixture.Field<bool>(game.Top, "GameWon"));
+            Assert.Equal(MediaState.Stopped, MediaPlayer.State);
 
             game.Release(Buttons.Start);
             game.StepUntil(() => game.Top is GameplayScreen && game.Top != screen, 5);
@@ -251,9 +267,10 @@ namespace ZALRATIA.Tests
             GameplayScreen screen = new GameplayScreen(2);
             game.Open(screen);
             game.Press(Keys.Escape);
-            Assert.IsType<PauseMenuScreen>(game.Top);
+            PauseMenuScreen pause = Assert.IsType<PauseMenuScreen>(game.Top);
             game.Press(Keys.Escape);
             game.StepUntil(() => game.Top == screen, 2);
+            Assert.True(GameFixture.Field<Texture2D>(pause, "bg").IsDisposed);
             game.Step(40);
 
             InputState unplugged = new InputState();

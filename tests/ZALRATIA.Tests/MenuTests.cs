@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -241,6 +242,11 @@ namespace ZALRATIA.Tests
             System.Threading.Thread.Sleep(1500);
             Assert.Equal(MediaState.Playing, MediaPlayer.State);
             Assert.StartsWith("Waves_", MediaPlayer.Queue.ActiveSong.Name);
+
+            GameplayScreen next = new GameplayScreen(3);
+            game.Open(next);
+            Delegate handlers = (Delegate)typeof(MediaPlayer).GetField("MediaStateChanged", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Same(next, handlers.GetInvocationList().Single(handler => handler.Target is GameplayScreen).Target);
         }
     }
 }
