@@ -333,7 +333,7 @@ namespace ZALRATIA
                 {
                     health -= (f1.Body.LinearVelocity.Length() + f2.Body.LinearVelocity.Length()) * 3;
                 }
-                health -= f1.Body.AngularVelocity;
+                health -= Math.Abs(f1.Body.AngularVelocity);
 
                 ScoreManager.Instance().AddScores(20);
 

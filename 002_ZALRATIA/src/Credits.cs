@@ -15,6 +15,7 @@ namespace ZALRATIA
         private Texture2D bg;
         private Texture2D scrollText;
         private Texture2D back;
+        ContentManager content;
         PauseButton resumeGameMenuEntry;
         PauseButton restartGameMenuEntry;
         PauseButton quitGameMenuEntry;
@@ -29,11 +30,17 @@ namespace ZALRATIA
         public override void Activate(bool instancePreserved)
         {
             spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
-            ContentManager content = new ContentManager(ScreenManager.Game.Services, "Content/UI");
+            content = new ContentManager(ScreenManager.Game.Services, "Content/UI");
             bg = content.Load<Texture2D>("creditlayer");
             back = content.Load<Texture2D>("BackButton");
             scrollText = content.Load<Texture2D>("xboxcreditlist");
             base.Activate(instancePreserved);
+        }
+
+        public override void Unload()
+        {
+            content.Unload();
+            spriteBatch.Dispose();
         }
         
         public override void Draw(GameTime gameTime)

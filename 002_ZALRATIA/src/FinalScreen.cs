@@ -9,14 +9,20 @@ namespace ZALRATIA
     class FinalScreen : MenuScreen
     {
         Texture2D tex;
+        ContentManager content;
         double timePassed;  
         public FinalScreen() : base(" ")
         {
         }
         public override void Activate(bool instancePreserved)
         {
-            ContentManager content = new ContentManager(ScreenManager.Game.Services, "Content");
+            content = new ContentManager(ScreenManager.Game.Services, "Content");
             tex = content.Load<Texture2D>("UI/finalxbox");
+        }
+
+        public override void Unload()
+        {
+            content.Unload();
         }
         public override void Draw(GameTime gameTime)
         {

@@ -617,7 +617,7 @@ namespace ZALRATIA
                         // Rewinding every frame while the pineapple is intact makes the explosion
                         // start from its first frame when it blows.
                         explosion.Reset();
-                        baseDraw(spriteBatch, 0, alpha);
+                        baseDraw(spriteBatch, 0, this.alpha);
                     }
                         
                 }

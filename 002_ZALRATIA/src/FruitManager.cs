@@ -313,7 +313,7 @@ namespace ZALRATIA
                 float distance=0;
                 if (numberOfFruitsPlayed>0)
                 {
-                    distance = Vector2.Distance(DotPosition[numberOfFruitsPlayed - 1], diff);
+                    distance = Vector2.Distance(DotPosition[cStart + numberOfFruitsPlayed - 1], diff);
                 }
                 // A new dot is only recorded after moving more than 15 display units. This keeps
                 // dots evenly spaced whatever the frame rate.
@@ -450,10 +450,9 @@ namespace ZALRATIA
                     }
             }
 
-            // On X the keyboard also requires that the monkey has not won; gamepad A does not
-            // check this.
-            if (currentGamePadState.Buttons.A == ButtonState.Pressed && lastGamePadState.Buttons.A != ButtonState.Pressed ||
-                currentKeyboardState.IsKeyDown(Keys.X) && lastKeyboardState.IsKeyUp(Keys.X) && !monkeyWin)
+            // Gamepad A and keyboard X both require that the monkey has not won.
+            if ((currentGamePadState.Buttons.A == ButtonState.Pressed && lastGamePadState.Buttons.A != ButtonState.Pressed ||
+                currentKeyboardState.IsKeyDown(Keys.X) && lastKeyboardState.IsKeyUp(Keys.X)) && !monkeyWin)
             {
                 // default(FruitType) is whichever type has value zero. Its branch launches the
                 // fruit without any special move.
@@ -470,8 +469,8 @@ namespace ZALRATIA
                             fruitsList[fruitIndex].Launch(vel);
                             fruitsList[fruitIndex].FState = FruitState.Normal;
                             ResetDots();
-                            // Count minus one is used here, not the current index.
-                            remainingFruits = fruitsList.Count - 1;
+                            // The fruits after the one just launched.
+                            remainingFruits = fruitsList.Count - (fruitIndex + 1);
                         }
                     }
                 }
@@ -485,7 +484,7 @@ namespace ZALRATIA
                         {
                             Vector2 vel = new Vector2(-force.X, force.Y);
                             fruitsList[fruitIndex].Launch(vel);
-                            remainingFruits = fruitsList.Count - 1;
+                            remainingFruits = fruitsList.Count - (fruitIndex + 1);
                             fruitsList[fruitIndex].FState = FruitState.Normal;
                             ResetDots();
                         }
@@ -505,7 +504,7 @@ namespace ZALRATIA
                         {
                             Vector2 vel = new Vector2(-force.X, force.Y);
                             fruitsList[fruitIndex].Launch(vel);
-                            remainingFruits = fruitsList.Count - 1;
+                            remainingFruits = fruitsList.Count - (fruitIndex + 1);
                             fruitsList[fruitIndex].FState = FruitState.Normal;
                             ResetDots();
                         }
@@ -526,7 +525,7 @@ namespace ZALRATIA
                         {
                             Vector2 vel = new Vector2(-force.X, force.Y);
                             fruitsList[fruitIndex].Launch(vel);
-                            remainingFruits = fruitsList.Count - 1;
+                            remainingFruits = fruitsList.Count - (fruitIndex + 1);
                             fruitsList[fruitIndex].FState = FruitState.Normal;
                             ResetDots();
                         }
@@ -545,7 +544,7 @@ namespace ZALRATIA
                         {
                             Vector2 vel = new Vector2(-force.X, force.Y);
                             fruitsList[fruitIndex].Launch(vel);
-                            remainingFruits = fruitsList.Count - 1;
+                            remainingFruits = fruitsList.Count - (fruitIndex + 1);
                             fruitsList[fruitIndex].FState = FruitState.Normal;
                             ResetDots();
                         }

@@ -517,19 +517,19 @@ namespace ZALRATIA
         /// </summary>
         private void CheatCode(InputState input)
         {
-            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadLeft) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadUp) && cheat == 0)
+            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadUp) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadUp) && cheat == 0)
             {
                 cheat++;
             }
-            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadLeft) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadUp) && cheat == 1)
+            else if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadUp) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadUp) && cheat == 1)
             {
                 cheat++;
             }
-            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadLeft) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadDown) && cheat == 2)
+            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadDown) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadDown) && cheat == 2)
             {
                 cheat++;
             }
-            if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadLeft) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadDown) && cheat == 3)
+            else if (input.LastGamePadStates[0].IsButtonDown(Buttons.DPadDown) && input.CurrentGamePadStates[0].IsButtonUp(Buttons.DPadDown) && cheat == 3)
             {
                 cheat++;
             }

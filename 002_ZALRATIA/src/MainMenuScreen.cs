@@ -31,6 +31,7 @@ namespace ZALRATIA
         int lastPlayTime;
         int currentVolcano;
         SoundEffect selectSound;
+        ContentManager content;
         ScoreManager sm;
         bool x;
         /// <summary>
@@ -88,7 +89,7 @@ namespace ZALRATIA
 
                 // Each fresh activation makes its own ContentManager, so these assets are not
                 // shared with other screens' managers.
-                ContentManager content = new ContentManager(ScreenManager.Game.Services,
+                content = new ContentManager(ScreenManager.Game.Services,
                     "Content");
                 playGameMenuEntry.LoadContent(content.Load<Texture2D>("UI/play"));
                 optionsButton.LoadContent(content.Load<Texture2D>("UI/credits"));
@@ -130,12 +131,17 @@ namespace ZALRATIA
                 SoundEffect.MasterVolume = 0.6f;
                 monkey = content.Load<Texture2D>("UI/monkey");
 
-                // Random.Next excludes its upper bound, so this picks index 0, 1 or 2.
-                currentVolcano = random.Next(0, 3);
+                // Random.Next excludes its upper bound, so this picks index 0, 1, 2 or 3.
+                currentVolcano = random.Next(0, 4);
 
 
             }
 
+        }
+
+        public override void Unload()
+        {
+            content.Unload();
         }
 
         #endregion
@@ -265,7 +271,7 @@ namespace ZALRATIA
                 else
                 {
                     vsmoke[currentVolcano].Reset();
-                    currentVolcano = random.Next(0, 3);
+                    currentVolcano = random.Next(0, 4);
                 }
                 fruitAnim2.Draw(gameTime, new Rectangle(730, 480, 120, 93));
                 monkeyAnim.Draw(gameTime,new Rectangle(620,230,133,170));

@@ -90,13 +90,14 @@ namespace ZALRATIA
         }
 
         Microsoft.Xna.Framework.Graphics.Texture2D tex;
+        ContentManager content;
 
         public override void Activate(bool instancePreserved)
         {
             // for this game, nothing actually ever becomes inactive, so Activate
             // will only ever be called on a newly created loading screen
 
-            ContentManager content = new ContentManager(
+            content = new ContentManager(
                 ScreenManager.Game.Services, "Content");
 
             
@@ -105,6 +106,11 @@ namespace ZALRATIA
             
             
             base.Activate(instancePreserved);
+        }
+
+        public override void Unload()
+        {
+            content.Unload();
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,

@@ -235,11 +235,17 @@ namespace ZALRATIA
             Stream stream = container.OpenFile(filename, FileMode.Open);
 
             //Deserializing the data from the stream to the preferedScore- returns the one object we serialized earlier.
-            XmlSerializer serializer = new XmlSerializer(typeof(ScoreData));
-            data = (ScoreData)serializer.Deserialize(stream);
-
-            stream.Close();
-            container.Dispose();
+            try
+            {
+                XmlSerializer serializer = new XmlSerializer(typeof(ScoreData));
+                data = (ScoreData)serializer.Deserialize(stream);
+            }
+            finally
+            {
+                // As in SaveDataCallBack, the stream and container close even if reading throws.
+                stream.Close();
+                container.Dispose();
+            }
 
             return data;
         }

@@ -363,7 +363,10 @@ namespace ZALRATIA.Tests
         {
             GameplayScreen screen = new GameplayScreen(2);
             game.Open(screen);
-            game.Give(screen, GameFixture.Pad(Vector2.Zero), GameFixture.Pad(Vector2.Zero, Buttons.DPadLeft));
+            foreach (Buttons released in new[] { Buttons.DPadUp, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadLeft })
+            {
+                game.Give(screen, GameFixture.Pad(Vector2.Zero), GameFixture.Pad(Vector2.Zero, released));
+            }
             foreach (Buttons held in new[] { Buttons.DPadRight, Buttons.DPadLeft, Buttons.DPadRight, Buttons.A, Buttons.B, Buttons.A, Buttons.B })
             {
                 game.Give(screen, GameFixture.Pad(Vector2.Zero, held), GameFixture.Pad(Vector2.Zero, held));
