@@ -39,15 +39,15 @@ namespace ZALRATIA
 
         public void Draw(GameTime gameTime)
         {
-            float xPlaceHolder = camx - camera.Position.X;
-            float yPlaceHolder = camy - camera.Position.Y;
+            float camShiftX = camx - camera.Position.X;
+            float camShiftY = camy - camera.Position.Y;
             scale = camera.Zoom;
             for (int i = 0; i < 10; i++)
             {
                 // The main background shifts by half the camera offset for parallax. For example,
-                // a camera 200 pixels right of its start gives xPlaceHolder -200, which shifts the
+                // a camera 200 pixels right of its start gives camShiftX -200, which shifts the
                 // layer by 100.
-                spriteBatch.Draw(mainBG, new Vector2((-1560 - scale * 1000 - xPlaceHolder / 2) + (i) * mainBG.Bounds.Width, -1020), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);                        
+                spriteBatch.Draw(mainBG, new Vector2((-1560 - scale * 1000 - camShiftX / 2) + (i) * mainBG.Bounds.Width, -1020), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);                        
             }
             for (int i = 0; i < 4; i++)
             {
@@ -66,7 +66,7 @@ namespace ZALRATIA
             {
                 // Plants follow vertical camera movement at 1/3.5 and drop by zoom squared times
                 // 10; zoom 1.0 adds 10.
-                spriteBatch.Draw(plants, new Vector2(-3500 + scale * 1000 + i * plants.Bounds.Width, 570 + yPlaceHolder / 3.5f + (scale * scale) * 10), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
+                spriteBatch.Draw(plants, new Vector2(-3500 + scale * 1000 + i * plants.Bounds.Width, 570 + camShiftY / 3.5f + (scale * scale) * 10), null, Color.White, 0, new Vector2(0, 0), 1, SpriteEffects.None, 0);
             }
         }
     }

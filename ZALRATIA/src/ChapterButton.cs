@@ -7,13 +7,13 @@ using LevelLib;
 namespace ZALRATIA
 {
     /// <summary>
-    /// Chapter card. hei is the card index. The selected card slides to X = 340; the others slide
-    /// toward 1280 * hei.
+    /// Chapter card. The selected card slides to X = 340; the others slide toward
+    /// 1280 * cardIndex.
     /// </summary>
     class ChapterButton:MenuEntry
     {
         Texture2D lockTex;
-        int hei;
+        int cardIndex;
         int starno;
         bool locked;
         SoundEffect shift;
@@ -21,18 +21,18 @@ namespace ZALRATIA
         ScoreData score;
         bool playbool;
 
-        public ChapterButton(Texture2D tex, Texture2D lockedT, int pos, bool locke, SoundEffect swish, ScoreData total, int st)
+        public ChapterButton(Texture2D tex, Texture2D lockedT, int pos, bool locked, SoundEffect swish, ScoreData total, int st)
             : base(" ",tex,tex, new Vector2(340,0))
         {
             lockTex = lockedT;
-            locked = locke;
-            hei = pos;
+            this.locked = locked;
+            cardIndex = pos;
             score = total;
             shift = swish;
             starno = st;
             // Cards after the first start off screen at X = 1280, Y = 10, then ease toward their
             // target in Update.
-            if (hei > 0)
+            if (cardIndex > 0)
             {
                 position = new Vector2(1280, 10);
             }
@@ -77,7 +77,7 @@ namespace ZALRATIA
             }
             else
             {
-                position = Vector2.Lerp(position, new Vector2( 1280 * hei,0), 0.1f);
+                position = Vector2.Lerp(position, new Vector2( 1280 * cardIndex,0), 0.1f);
             }
 
             base.Update(screen, isSelected, gameTime);

@@ -35,7 +35,7 @@ namespace ZALRATIA
         Texture2D star,smallStar;
         Color c = Color.Transparent;
         double timePassed;
-        StarP dsps;
+        StarP sparkles;
         ContentManager content;
         Camera2D cam;
         Vector3 cameraPosition = new Vector3(0f, 50f, -200f);
@@ -83,7 +83,7 @@ namespace ZALRATIA
                 starSound = content.Load<SoundEffect>("AudioData/Star");
                 ChapWon = content.Load<Texture2D>("UI/ChapWon");
                 scorefont = content.Load<SpriteFont>("asd");
-                dsps = new StarP(content, ScreenManager.SpriteBatch, new Vector2(496f, 330f));
+                sparkles = new StarP(content, ScreenManager.SpriteBatch, new Vector2(496f, 330f));
                 // GameWon is never set in this class, so it stays false here and the phrase is not
                 // played.
                 if (GameWon)
@@ -97,7 +97,7 @@ namespace ZALRATIA
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,bool coveredByOtherScreen)
         {
             // The sparkle emitter is created in Activate, so Update must not run before it.
-            dsps.Update(gameTime);
+            sparkles.Update(gameTime);
           
             base.Update(gameTime, otherScreenHasFocus,coveredByOtherScreen);
             
@@ -168,26 +168,26 @@ namespace ZALRATIA
                     if (i == 1)
                         if (gameTime.TotalGameTime.TotalSeconds > timePassed + 1)
                         {
-                            dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                            sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                             ScreenManager.SpriteBatch.Draw(star, new Vector2(395 + (i * 95), 390), c);
                         }
                     if (i == 2)
                         if (gameTime.TotalGameTime.TotalSeconds > timePassed + 2)
                         {
-                            dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                            sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                             ScreenManager.SpriteBatch.Draw(star, new Vector2(393 + (i * 95), 390), c);
                         }
                     if (i == 3)
                         if (gameTime.TotalGameTime.TotalSeconds > timePassed + 3)
                         {
-                            dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                            sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                              ScreenManager.SpriteBatch.Draw(star, new Vector2(388 + (i * 95), 390), c);
                         }
                     // Sparkles stop one second after the last star appears. With 3 stars that is 4
                     // seconds after the start.
                     if (gameTime.TotalGameTime.TotalSeconds > timePassed + stars + 1)
                     {
-                        dsps.Stop();
+                        sparkles.Stop();
                     }
                 }
 
@@ -212,7 +212,7 @@ namespace ZALRATIA
                 {
                     ScreenManager.SpriteBatch.Draw(smallStar, new Vector2(640 + (i * 25), 155), c);
                 }
-                dsps.Draw();
+                sparkles.Draw();
 
                 ScreenManager.SpriteBatch.End();
             }

@@ -48,8 +48,8 @@ namespace ZALRATIA
         {
             blockRect = new List<Rectangle>();
             spriteBatch = spriteBat;
-            String[] x = enemData.details.Split(',');
-            nameOfBlock = x[0];
+            String[] details = enemData.details.Split(',');
+            nameOfBlock = details[0];
             // Editor coordinates are scaled, shifted by -800 in x and flipped about 746 in y
             // before conversion to simulation units.
             Vector2 pos = ConvertUnits.ToSimUnits(new Vector2((float)(enemData.x * posMod.X - 800 + AddVectors.X), (float)(746 - (enemData.y * posMod.Y) + AddVectors.Y)));
@@ -58,8 +58,8 @@ namespace ZALRATIA
             currentState = EnemyState.Normal;
             scale = 1f;
 
-            enemyDamaged = content.Load<SoundEffect>("AudioData/EnemySounds/"+x[3]);
-            enemyDead = content.Load<SoundEffect>("AudioData/EnemySounds/" + x[4]);
+            enemyDamaged = content.Load<SoundEffect>("AudioData/EnemySounds/"+details[3]);
+            enemyDead = content.Load<SoundEffect>("AudioData/EnemySounds/" + details[4]);
 
             scoreTex = content.Load<Texture2D>("s5000");
             maxHealth = 20;

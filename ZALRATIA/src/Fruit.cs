@@ -12,7 +12,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace ZALRATIA
 {
     /// <summary>
-    /// Enemy that the player is chasing.
+    /// A fruit that the sling launches.
     /// </summary>
     class Fruit
     {
@@ -178,25 +178,25 @@ namespace ZALRATIA
         /// <summary>
         /// Index of the banana peel image.
         /// </summary>
-        private float x;
+        private float peelIndex;
 
         /// <summary>
         /// Constructor for fruit.
         /// </summary>
 
-        public Fruit(SpriteBatch spriteBat, string f, World worl, ContentManager cont)
+        public Fruit(SpriteBatch spriteBat, string f, World world, ContentManager content)
         {
             // f picks both the asset names and the fruit type, and must be Coconut, Banana,
             // Watermelon, Grapes or Pineapple. Any other value leaves body null, and the
             // constructor throws at the first use of body below.
-            world = worl;
+            this.world = world;
             maxHealth = 10f;
             currentHealth = 0f;
             dead = false;
             FState = FruitState.BeforeIdle;
             MaxDraw = 3;
             sprite = new Sprite[10];
-            content = cont;
+            this.content = content;
             totalImgs = 3;
             framesPerSecond = 5;
 
@@ -238,7 +238,7 @@ namespace ZALRATIA
                 MakeCollider();
                 body.Restitution = 0;
 
-                stateShift = cont.Load<SoundEffect>("AudioData/Banana_Tap");
+                stateShift = content.Load<SoundEffect>("AudioData/Banana_Tap");
             }
 
             if (f == "Watermelon")
@@ -474,11 +474,11 @@ namespace ZALRATIA
 
             else if (fruitType == FruitType.Banana)
             {
-                // x rises by 0.15 per update and stops at about 3.6 after 24 updates. Draw
+                // peelIndex rises by 0.15 per update and stops at about 3.6 after 24 updates. Draw
                 // truncates it, so the peel index goes 0 to 3, within the four peel textures.
-                if (x < 3.5f)
+                if (peelIndex < 3.5f)
                 {
-                    x += .15f;
+                    peelIndex += .15f;
                 }
             }
 
@@ -580,7 +580,7 @@ namespace ZALRATIA
                     // Relies on the FruitState order: every state from Extra1 on, except Dead,
                     // shows the peel.
                     if(FState >= FruitState.Extra1 && FState != FruitState.Dead)
-                        spriteBatch.Draw(BananaPeel[(int)x], ConvertUnits.ToDisplayUnits(body.Position), null, new Color(255, 255, 255, alpha), body.Rotation, sprite[0].Origin, (float).7, SpriteEffects.None, 0f);
+                        spriteBatch.Draw(BananaPeel[(int)peelIndex], ConvertUnits.ToDisplayUnits(body.Position), null, new Color(255, 255, 255, alpha), body.Rotation, sprite[0].Origin, (float).7, SpriteEffects.None, 0f);
                     else if(FState != FruitState.Dead)
                         baseDraw(spriteBatch, img, alpha);
                 }

@@ -14,7 +14,7 @@ namespace ZALRATIA
     partial class FruitManager
     {
         /// <summary>
-        /// Body ids above Normal are compared with &lt; and &gt;, so this code relies on FruitState
+        /// Fruit states are compared with &lt; and &gt;, so this code relies on FruitState
         /// being ordered Idle, Normal, Extra1 and so on, with Effect and Dead later.
         /// </summary>
         World world;
@@ -49,12 +49,12 @@ namespace ZALRATIA
         /// Counts fruits in the constructor and is kept afterwards. The monkey's x position in Draw
         /// is derived from it, so it moves left as the row grows.
         /// </summary>
-        int i=0;
+        int fruitCount=0;
         GameTime gt;
         Camera2D camera;
         bool justDead=false;
         bool endAnim=false;
-        int Mi = 0;
+        int monkeyLoops = 0;
         public bool monkeyWin = false;
         bool drawDots=false;
         /// <summary>
@@ -68,36 +68,36 @@ namespace ZALRATIA
         /// Fruits wait in a row to the left of the sling, 30 display units apart. The camera starts
         /// untracked, so it shows the sling rather than a body.
         /// </summary>
-        public FruitManager( string[] fruits,SpriteBatch spriteBatc, ContentManager conte, World wrld, Camera2D cam)
+        public FruitManager( string[] fruits,SpriteBatch spriteBatch, ContentManager content, World world, Camera2D cam)
         {
             camera = cam;
 
             fruitIndex = 0;
             fruitsList = new List<Fruit>();
-            world = wrld;
-            spriteBatch = spriteBatc;
-            content = conte;
+            this.world = world;
+            this.spriteBatch = spriteBatch;
+            this.content = content;
             Fruit m;
             foreach (string s in fruits)
                 {
-                    // i is pre-incremented, so the first fruit sits at x = -1010 and the third at
-                    // -1070.
-                    i++;
+                    // fruitCount is pre-incremented, so the first fruit sits at x = -1010 and the
+                    // third at -1070.
+                    fruitCount++;
 
                     m = GetFruitFromString(s);
-                m.body.Position = ConvertUnits.ToSimUnits(new Vector2(-980-i*30, 470));
+                m.body.Position = ConvertUnits.ToSimUnits(new Vector2(-980-fruitCount*30, 470));
                     fruitsList.Add(m);
                 }
 
             sling = content.Load<Texture2D>("UI/sling_new");
             slinghalf = content.Load<Texture2D>("UI/pocketHalf");
-            Monkey = new AnimatedSprite(spriteBatch, content.Load<Texture2D>("BG/MonkeyAnim"), 20, ConvertUnits.ToSimUnits(new Vector2(-980 - i * 30, 470)));
-            monkeyWinA = new AnimatedSprite(spriteBatch, content.Load<Texture2D>("BG/MonkeyWinAnim"),20, ConvertUnits.ToSimUnits(new Vector2(-980 - i * 30, 470)));
+            Monkey = new AnimatedSprite(spriteBatch, content.Load<Texture2D>("BG/MonkeyAnim"), 20, ConvertUnits.ToSimUnits(new Vector2(-980 - fruitCount * 30, 470)));
+            monkeyWinA = new AnimatedSprite(spriteBatch, content.Load<Texture2D>("BG/MonkeyWinAnim"),20, ConvertUnits.ToSimUnits(new Vector2(-980 - fruitCount * 30, 470)));
             Monkey.LoadContent(content.Load<Dictionary<string, Rectangle>>("BG/MonkeyAnimDic"));
             monkeyWinA.LoadContent(content.Load<Dictionary<string, Rectangle>>("BG/MonkeyWinAnimDic"));
             score = content.Load<Texture2D>("killerScoreImage");
 
-            dot = conte.Load<Texture2D>("UI/dotlarge");
+            dot = content.Load<Texture2D>("UI/dotlarge");
 
             cataStretch = content.Load<SoundEffect>("AudioData/slingshotstretched");
 
@@ -187,12 +187,12 @@ namespace ZALRATIA
                     camera.Zoom = MathHelper.Lerp(camera.Zoom, (0.5f), 0.05f);
             }
 
-            // Mi rises every frame after the intro animation ends. Resetting while Mi < 5 replays
-            // it a few more times before it settles on its last frames.
+            // monkeyLoops rises every frame after the intro animation ends. Resetting while
+            // monkeyLoops < 5 replays it a few more times before it settles on its last frames.
             if (Monkey.alreadyDone)
             {
-                Mi++;
-                if (Mi < 5)
+                monkeyLoops++;
+                if (monkeyLoops < 5)
                 {
                     Monkey.Reset();
                 }
@@ -278,30 +278,30 @@ namespace ZALRATIA
                 currentFruit = fruitsList[fruitIndex].fruitType;
             }
         }
-        int fakenoob;
+        int dotStep;
         int moved = 0;
         public bool fruitAnimEnd = false;
         bool goDown = false, goUp = true;
         float scalingDot=0.5f;
         public void Draw( SpriteBatch spriteBatch) 
         {
-            int numberOfFruitsPlayed=0;
+            int segmentDots=0;
             // The dot sizes cycle through three steps, 0.5, 1.0 and 1.5, counted from the segment
             // start, so the trail pulses in size along its length.
             for(int f=cStart;f<DotPosition.Count;f++)
             {
-                numberOfFruitsPlayed++;
+                segmentDots++;
                 if (f == cStart)
                 {
-                    fakenoob = f;
+                    dotStep = f;
                 }
-                fakenoob++;
-                if (fakenoob > 2)
+                dotStep++;
+                if (dotStep > 2)
                 {
-                    fakenoob = 0;
+                    dotStep = 0;
                 }
 
-                scalingDot = (0.5f + (0.5f * fakenoob));
+                scalingDot = (0.5f + (0.5f * dotStep));
                 // Indexes 0 and 1 are the seed points from the constructor.
                 if (f > 1)
                 {spriteBatch.Draw(dot, DotPosition[f], null, Color.White, 0, new Vector2(dot.Bounds.Width / 2, dot.Bounds.Height/ 2), scalingDot, SpriteEffects.None, 1);
@@ -311,9 +311,9 @@ namespace ZALRATIA
             {
                 Vector2 diff = ConvertUnits.ToDisplayUnits(FruitBody.Position);
                 float distance=0;
-                if (numberOfFruitsPlayed>0)
+                if (segmentDots>0)
                 {
-                    distance = Vector2.Distance(DotPosition[cStart + numberOfFruitsPlayed - 1], diff);
+                    distance = Vector2.Distance(DotPosition[cStart + segmentDots - 1], diff);
                 }
                 // A new dot is only recorded after moving more than 15 display units. This keeps
                 // dots evenly spaced whatever the frame rate.
@@ -383,16 +383,16 @@ namespace ZALRATIA
                 {
                         if (!Monkey.alreadyDone)
                         {
-                            Monkey.DrawOnce(gt, 0, 21, ConvertUnits.ToSimUnits(new Vector2(-1100 - i * 20, 490) - new Vector2(0, 70)), 0, 0.5f);
+                            Monkey.DrawOnce(gt, 0, 21, ConvertUnits.ToSimUnits(new Vector2(-1100 - fruitCount * 20, 490) - new Vector2(0, 70)), 0, 0.5f);
                         }
                         else
                         {
-                            Monkey.DrawOnce(gt, 21, 22, ConvertUnits.ToSimUnits(new Vector2(-1100 - i * 20, 490) - new Vector2(0, 70)), 0, 0.5f);
+                            Monkey.DrawOnce(gt, 21, 22, ConvertUnits.ToSimUnits(new Vector2(-1100 - fruitCount * 20, 490) - new Vector2(0, 70)), 0, 0.5f);
                         }
                 }
                 else
                 {
-                    monkeyWinA.Draw(gt, ConvertUnits.ToSimUnits(new Vector2(-1100 - i * 20, 490)-new Vector2(0,50)), 0, 0.5f);
+                    monkeyWinA.Draw(gt, ConvertUnits.ToSimUnits(new Vector2(-1100 - fruitCount * 20, 490)-new Vector2(0,50)), 0, 0.5f);
                 }
             }
         }
@@ -586,9 +586,9 @@ namespace ZALRATIA
                         force.X = MathHelper.Clamp(force.X, -MaxForce, MaxForce);
                         force.Y = MathHelper.Clamp(force.Y, -MaxForce / 1.5f, MaxForce / 1.5f);
 
-                        Vector2 FormulaVector = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
+                        Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                             startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                        fruitsList[fruitIndex].SetPosition(new Vector2(FormulaVector.X, FormulaVector.Y));
+                        fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
 
                         Vector2 dir = new Vector2(stick.X, stick.Y);
                         
@@ -623,9 +623,9 @@ namespace ZALRATIA
                 force.X -= 40;
                 // The keyboard can only pull left, from 0 down to -370.
                 force.X = MathHelper.Clamp(force.X, -MaxForce, 0);
-                Vector2 FormulaVector = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
+                Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition( new Vector2(FormulaVector.X, FormulaVector.Y));
+                fruitsList[fruitIndex].SetPosition( new Vector2(pulledPosition.X, pulledPosition.Y));
             }
 
             if (keyboardState.IsKeyDown(Keys.Down) && fruitsList[fruitIndex].body.BodyType != BodyType.Dynamic)
@@ -635,9 +635,9 @@ namespace ZALRATIA
                 // Down and Up clamp to opposite halves. Pressing Down while force.Y is positive
                 // drops it straight to at most 0. Unlike the stick, Y can reach the full ±370.
                 force.Y = MathHelper.Clamp(force.Y, -MaxForce, 0);
-                Vector2 FormulaVector = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
+                Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition(new Vector2(FormulaVector.X, FormulaVector.Y));
+                fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
             }
 
             if (keyboardState.IsKeyDown(Keys.Up) && fruitsList[fruitIndex].body.BodyType != BodyType.Dynamic)
@@ -645,9 +645,9 @@ namespace ZALRATIA
                 stretched = true;
                 force.Y += 20;
                 force.Y = MathHelper.Clamp(force.Y, 0, MaxForce);
-                Vector2 FormulaVector = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
+                Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition(new Vector2(FormulaVector.X, FormulaVector.Y));
+                fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
             }
 
         }

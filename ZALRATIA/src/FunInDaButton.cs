@@ -24,10 +24,10 @@ namespace ZALRATIA
         Vector2 updateToPosition;
         Vector2 oldPos;
 
-        public FunInDaButton(bool unlocke, int star) : base(" ")
+        public FunInDaButton(bool unlocked, int star) : base(" ")
         {
             stars = star;
-            unlocked = unlocke;
+            this.unlocked = unlocked;
         }
 
         public void LoadContent(Texture2D starT, Texture2D buttonT, Texture2D buttonOverT, Texture2D lockedT, int level, SpriteFont numbersfont)
@@ -57,44 +57,39 @@ namespace ZALRATIA
             {
                 position = new Vector2(50, 150);
             }
-            //a for the length of each level item - from the top left to the top left of the next right level
-            int a = 140;
-            //b is for the positioning of the level based on 1,2,3,4,5,6,7,
-
-            //determining what position in the line of levels the level item is
-            int b;
-            
-            //c is for the number of levels that will be displayed on each line
-            int c = 7;
-            // b is the slot within a block of 21 levels (1-21, 22-42, 43 and up). For example,
-            // level 30 gives b = 9: row two, X = 140 * 2 + 10 = 290, Y = 300.
+            // As in LevelButton: columns 140 px apart, rows of 7.
+            int difference = 140;
+            int newLvl;
+            int lvlOfOneRow = 7;
+            // newLvl is the slot within a block of 21 levels (1-21, 22-42, 43 and up). For example,
+            // level 30 gives newLvl = 9: row two, X = 140 * 2 + 10 = 290, Y = 300.
             if (lvl < 22)
             {
-                b = lvl;
+                newLvl = lvl;
             }
             else if (lvl >= 22 && lvl < 43)
             {
-                b = lvl - 21;
+                newLvl = lvl - 21;
             }
             else
             {
-                b = lvl - 42;
+                newLvl = lvl - 42;
             }
             // Rows hold 7 slots. Row one keeps the Y chosen above: 250 in trial mode, 150
             // otherwise.
-            if (b <= c)
+            if (newLvl <= lvlOfOneRow)
             {
-                position.X = a * b + 10;
+                position.X = difference * newLvl + 10;
             }
-            else if (b > c && b <= c * 2)
+            else if (newLvl > lvlOfOneRow && newLvl <= lvlOfOneRow * 2)
             {
-                position.X = a * (b - c) + 10;
+                position.X = difference * (newLvl - lvlOfOneRow) + 10;
                 //for the three rows of level item display to appear above each other in 3's
                 position.Y = 300;
             }
-            else if (b > c * 2 && b <= c * 3)
+            else if (newLvl > lvlOfOneRow * 2 && newLvl <= lvlOfOneRow * 3)
             {
-                position.X = a * (b - (c * 2)) + 10;
+                position.X = difference * (newLvl - (lvlOfOneRow * 2)) + 10;
                 position.Y = 450;
             }
             

@@ -35,7 +35,7 @@ namespace ZALRATIA
         Texture2D star,smallStar;
         Color c = Color.Transparent;
         double timePassed;
-        StarP dsps;
+        StarP sparkles;
         ContentManager content;
         Camera2D cam;
         Vector3 cameraPosition = new Vector3(0f, 50f, -200f);
@@ -83,7 +83,7 @@ namespace ZALRATIA
                 starSound = content.Load<SoundEffect>("AudioData/Star");
                 ChapWon = content.Load<Texture2D>("UI/ChapWon");
                 scorefont = content.Load<SpriteFont>("asd");
-                dsps = new StarP(content, ScreenManager.SpriteBatch, new Vector2(496f, 330f));
+                sparkles = new StarP(content, ScreenManager.SpriteBatch, new Vector2(496f, 330f));
                 // The end phrase plays only on a win, and only once per fresh activation.
                 if (GameWon)
                 {
@@ -96,7 +96,7 @@ namespace ZALRATIA
         public override void Update(GameTime gameTime, bool otherScreenHasFocus,bool coveredByOtherScreen)
         {
             // The emitter is created in Activate, so Update depends on it having run first.
-            dsps.Update(gameTime);
+            sparkles.Update(gameTime);
           
             base.Update(gameTime, otherScreenHasFocus,coveredByOtherScreen);
             
@@ -227,25 +227,25 @@ namespace ZALRATIA
                         if (i == 1)
                             if (gameTime.TotalGameTime.TotalSeconds > timePassed + 1)
                             {
-                                dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                                sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                                 ScreenManager.SpriteBatch.Draw(star, new Vector2(396 + (i * 95), 330), c);
                             }
                         if (i == 2)
                             if (gameTime.TotalGameTime.TotalSeconds > timePassed + 2)
                             {
-                                dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                                sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                                 ScreenManager.SpriteBatch.Draw(star, new Vector2(396 + (i * 95), 330), c);
                             }
                         if (i == 3)
                             if (gameTime.TotalGameTime.TotalSeconds > timePassed + 3)
                             {
-                                dsps.EmitterPos = new Vector2(406 + (i * 95), 345);
+                                sparkles.EmitterPos = new Vector2(406 + (i * 95), 345);
                                 ScreenManager.SpriteBatch.Draw(star, new Vector2(396 + (i * 95), 330), c);
                             }
                         // Sparkles end one second after the last star, at start + stars + 1.
                         if (gameTime.TotalGameTime.TotalSeconds > timePassed + stars + 1)
                         {
-                            dsps.Stop();
+                            sparkles.Stop();
                         }
                     }
                     // One chime per revealed star, at 1 s, 2 s and so on. With 0 stars, one chime
@@ -267,7 +267,7 @@ namespace ZALRATIA
                     {
                         ScreenManager.SpriteBatch.Draw(smallStar, new Vector2(660 + (i * 25), 155), c);
                     }
-                    dsps.Draw();
+                    sparkles.Draw();
                 }
 
                 ScreenManager.SpriteBatch.End();

@@ -30,10 +30,10 @@ namespace ZALRATIA
         /// <summary>
         /// The text is a single space so the base Draw renders nothing visible.
         /// </summary>
-        public LevelButton(bool unlocke, int star ) : base(" ")
+        public LevelButton(bool unlocked, int star ) : base(" ")
         {
             stars = star;
-            unlocked = unlocke;
+            this.unlocked = unlocked;
         }
 
         public void LoadContent(Texture2D starT, Texture2D buttonT, Texture2D buttonOverT, Texture2D lockedT, int level, SpriteFont numbersfont)
@@ -55,16 +55,16 @@ namespace ZALRATIA
         public override void Draw(MenuScreen screen, bool isSelected, GameTime gameTime)
         {
             SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;
-            Vector2 resize;
+            Vector2 tilePosition;
 
             // In trial mode the grid starts 100 px lower.
             if (Guide.IsTrialMode)
             {
-                resize = new Vector2(50, 250);
+                tilePosition = new Vector2(50, 250);
             }
             else
             {
-                resize = new Vector2(50,150);
+                tilePosition = new Vector2(50,150);
             }
             int difference = 140;
 
@@ -90,43 +90,43 @@ namespace ZALRATIA
             // two, so x = 140*2+10 = 290 and y = 300. Values above 21 keep the default position.
             if (newLvl <= lvlOfOneRow)
             {
-                resize.X = (difference * newLvl) + 10;
+                tilePosition.X = (difference * newLvl) + 10;
             }
             else if (newLvl > lvlOfOneRow && newLvl <= lvlOfOneRow * 2)
             {
-                resize.X = (difference * (newLvl - lvlOfOneRow)) + 10;
-                resize.Y = 300;
+                tilePosition.X = (difference * (newLvl - lvlOfOneRow)) + 10;
+                tilePosition.Y = 300;
             }
             else if (newLvl > lvlOfOneRow * 2 && newLvl <= lvlOfOneRow * 3)
             {
-                resize.X = (difference * (newLvl - (lvlOfOneRow * 2))) + 10;
-                resize.Y = 450;
+                tilePosition.X = (difference * (newLvl - (lvlOfOneRow * 2))) + 10;
+                tilePosition.Y = 450;
             }
 
 
 
             if (isSelected)
             {
-                spriteBatch.Draw(buttonOver, resize, null, color, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(buttonOver, tilePosition, null, color, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
             }
             else
             {
-                spriteBatch.Draw(button, resize, null, color, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(button, tilePosition, null, color, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
             }
             //add score and lock image
             if (unlocked)
             {
-                spriteBatch.DrawString(numbers, lvl.ToString(), resize + new Vector2(52,19), Color.White, 0, new Vector2(0, 0), 1.1f, SpriteEffects.None, 1.0f);
+                spriteBatch.DrawString(numbers, lvl.ToString(), tilePosition + new Vector2(52,19), Color.White, 0, new Vector2(0, 0), 1.1f, SpriteEffects.None, 1.0f);
 
                 // Stars are drawn 25 px apart at 0.75 scale, one per star earned.
                 for (int i = 0; i < stars; i++)
                 {
-                    spriteBatch.Draw(star, resize + new Vector2(30+(i*25), 77), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.0f);
+                    spriteBatch.Draw(star, tilePosition + new Vector2(30+(i*25), 77), null, Color.White, 0, new Vector2(0, 0), 0.75f, SpriteEffects.None, 0.0f);
                 }
             }
             else
             {
-                spriteBatch.Draw(locked, resize + new Vector2(40, 30), null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(locked, tilePosition + new Vector2(40, 30), null, Color.White, 0, new Vector2(0, 0), 1f, SpriteEffects.None, 0.0f);
             }
 
             

@@ -65,7 +65,7 @@ namespace ZALRATIA
                 button = content.Load<Texture2D>("UI/button");
                 buttonOver = content.Load<Texture2D>("UI/buttonOver");
                 Texture2D star = content.Load<Texture2D>("UI/star");
-                Texture2D lock_2 = content.Load<Texture2D>("UI/lock");
+                Texture2D lockTexture = content.Load<Texture2D>("UI/lock");
                 LevelButton[] level = new LevelButton[totalLevels];
                 back = content.Load<Texture2D>("UI/BackButton");
                 mainmenu = content.Load<Song>("AudioData/Main_Menu");
@@ -87,7 +87,7 @@ namespace ZALRATIA
                     // previous trial button plays. It shows the stars of the level it plays
                     // itself. For example, button 4 (i == 3) is unlocked when level 3 has stars,
                     // and it shows level 14's stars, which matches the level 14 that
-                    // Level1Selected loads.
+                    // LevelSelected loads.
                     if (Guide.IsTrialMode)
                     {
                         trial = true;
@@ -133,8 +133,8 @@ namespace ZALRATIA
                     // set back to false on this path. So the first level with zero stars stays
                     // playable, and every button after it is locked.
                     level[i] = new LevelButton(!locked, stars);
-                    level[i].Selected += new EventHandler<PlayerIndexEventArgs>(Level1Selected);
-                    level[i].LoadContent(star, button, buttonOver, lock_2, 1 + i, font);
+                    level[i].Selected += new EventHandler<PlayerIndexEventArgs>(LevelSelected);
+                    level[i].LoadContent(star, button, buttonOver, lockTexture, 1 + i, font);
                     if (!Guide.IsTrialMode)
                     {
                         if (stars == 0)
@@ -257,7 +257,7 @@ namespace ZALRATIA
 
         #region Event Handlers
 
-        void Level1Selected(object sender, PlayerIndexEventArgs e)
+        void LevelSelected(object sender, PlayerIndexEventArgs e)
         {
             // A locked button ignores the select and plays no sound.
             if (((LevelButton)sender).unlocked)

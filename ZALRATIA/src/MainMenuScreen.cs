@@ -24,7 +24,7 @@ namespace ZALRATIA
         AnimatedSprite[] vsmoke;
         Texture2D[] Clouds;
         #region Initialization
-        PauseButton playGameMenuEntry, optionsButton,quit;
+        PauseButton playGameMenuEntry, creditsButton,quit;
         Song bgSound;
         Cloud cloud1, cloud2, cloud3;
         Random random;
@@ -43,18 +43,18 @@ namespace ZALRATIA
             // Create our menu entries.
             bg = new BackgroundScreen("startmenu_background");
             playGameMenuEntry = new PauseButton(new Vector2(550, 400));
-            optionsButton = new PauseButton(new Vector2(1100, 600));
+            creditsButton = new PauseButton(new Vector2(1100, 600));
             quit = new PauseButton(new Vector2(100, 600));
             // Hook up menu event handlers.
             playGameMenuEntry.Selected += new EventHandler<PlayerIndexEventArgs>(PlayGameMenuEntrySelected);
-            optionsButton.Selected += new EventHandler<PlayerIndexEventArgs>(OptionsSelected);
+            creditsButton.Selected += new EventHandler<PlayerIndexEventArgs>(CreditsSelected);
             // The quit button routes to OnCancel, so it shows the same exit confirmation as the
             // cancel button.
             quit.Selected += new EventHandler<PlayerIndexEventArgs>(OnCancel);
 
             // Add entries to the menu.
             MenuEntries.Add(playGameMenuEntry);
-            MenuEntries.Add(optionsButton);
+            MenuEntries.Add(creditsButton);
             MenuEntries.Add(quit);
 
         }
@@ -64,7 +64,7 @@ namespace ZALRATIA
         /// bottom screen's background changes, and that screen is expected to be the
         /// BackgroundScreen. The background is switched before Credits is pushed on top.
         /// </summary>
-        void OptionsSelected(object sender, PlayerIndexEventArgs e)
+        void CreditsSelected(object sender, PlayerIndexEventArgs e)
         { 
             GameStateManagement.GameScreen[] gss=ScreenManager.GetScreens();
             foreach (BackgroundScreen gs in gss) 
@@ -92,7 +92,7 @@ namespace ZALRATIA
                 content = new ContentManager(ScreenManager.Game.Services,
                     "Content");
                 playGameMenuEntry.LoadContent(content.Load<Texture2D>("UI/play"));
-                optionsButton.LoadContent(content.Load<Texture2D>("UI/credits"));
+                creditsButton.LoadContent(content.Load<Texture2D>("UI/credits"));
                 quit.LoadContent(content.Load<Texture2D>("UI/exitbutton"));
                 Clouds = new Texture2D[3];
                 Clouds[0] = content.Load<Texture2D>("UI/clouds_01");
@@ -331,9 +331,9 @@ namespace ZALRATIA
         protected override void OnCancel(PlayerIndex playerIndex)
         {
             selectSound.Play();
-            MessageBoxScreen cofirmExitMessageBox = new MessageBoxScreen("Are you sure you want to ZALRATIA?");
-            cofirmExitMessageBox.Accepted += ConfirmExitMessageBoxAccepted;
-            ScreenManager.AddScreen(cofirmExitMessageBox, playerIndex);
+            MessageBoxScreen confirmExitMessageBox = new MessageBoxScreen("Are you sure you want to ZALRATIA?");
+            confirmExitMessageBox.Accepted += ConfirmExitMessageBoxAccepted;
+            ScreenManager.AddScreen(confirmExitMessageBox, playerIndex);
         }
 
         void ConfirmExitMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
