@@ -82,13 +82,13 @@ namespace ZALRATIA
             // Level coordinates are scaled by posMod, shifted 800 left and flipped around y = 746
             // (y grows upward in the level data), then converted to simulation units. Example:
             // x=1000, posMod.X=1, AddVectors.X=0 gives 200 display units.
-            pos = ConvertUnits.ToSimUnits(new Vector2((float)(blockDetail.x * posMod.X - 800 + AddVectors.X), (float)(746f - (blockDetail.y * posMod.Y) + AddVectors.Y)));
+            pos = ConvertUnits.ToSimUnits(new Vector2(blockDetail.x * posMod.X - 800 + AddVectors.X, 746f - (blockDetail.y * posMod.Y) + AddVectors.Y));
             rotation = blockDetail.rotation;
 
             if (nameOfBlock.First() == 'W' || nameOfBlock.First() == 'w')
             {
                     maxHealth = 40;
-                    health = 40;
+                    health = maxHealth;
 
 
                 this.BlockType = BlockType.Wood;
@@ -97,8 +97,7 @@ namespace ZALRATIA
                 // switches between them through index.
                 for (int i = 0; i < 3; i++)
                 {
-                    Texture2D temp = content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1));
-                    texture.Add(temp);
+                    texture.Add(content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1)));
                 }
 
                 breakSound = content.Load<SoundEffect>("AudioData/buildingBlock_woodbreaks");
@@ -115,15 +114,14 @@ namespace ZALRATIA
             else if (nameOfBlock.First() == 'g')
             {
                 maxHealth = 30;
-                health = 30;
+                health = maxHealth;
 
 
                 this.BlockType = BlockType.Ice;
 
                 for (int i = 0; i < 3; i++)
                 {
-                    Texture2D temp = content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1));
-                    texture.Add(temp);
+                    texture.Add(content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1)));
                 }
                 GetCollisionSetup(pos);
                 breakSound = content.Load<SoundEffect>("AudioData/buildingBlock_glassbreaks");
@@ -134,15 +132,14 @@ namespace ZALRATIA
             else if (nameOfBlock.First() == 'r')
             {
                     maxHealth = 200;
-                    health = 200;
+                    health = maxHealth;
 
 
                 this.BlockType = BlockType.Stone;
 
                 for (int i = 0; i < 3; i++)
                 {
-                    Texture2D temp = content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1));
-                    texture.Add(temp);
+                    texture.Add(content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock + (i + 1)));
                 }
 
                 breakSound = content.Load<SoundEffect>("AudioData/buildingBlock_rockbreaks");
@@ -153,13 +150,12 @@ namespace ZALRATIA
             }
             else if( nameOfBlock.First() == 'p'){
                 maxHealth = 90000;
-                health = 90000;
+                health = maxHealth;
 
 
                 this.BlockType = BlockType.UnBreakable;
 
-                Texture2D temp = content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock);
-                texture.Add(temp);
+                texture.Add(content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock));
                 scale = 1f;
                 GetCollisionSetup(pos);
                 // This is set after GetCollisionSetup, which always makes the body dynamic, so the
@@ -168,7 +164,7 @@ namespace ZALRATIA
             }
             else {
                 maxHealth = 10;
-                health = 10;
+                health = maxHealth;
                 this.BlockType = BlockType.Bonus;
                 texture.Add(content.Load<Texture2D>("BreakableBlocks/" + nameOfBlock));
                 breakSound = content.Load<SoundEffect>("AudioData/Bonus");
@@ -206,7 +202,7 @@ namespace ZALRATIA
                 // around the origin.
                 Vector2 vertScale = new Vector2(0.01f * scale, 0.01f * scale);
                 vert1.Scale(ref vertScale);
-                vert1.Translate(new Vector2((float)-texture[0].Width * scale / 200f, (float)-texture[0].Height * scale / 200f));
+                vert1.Translate(new Vector2(-texture[0].Width * scale / 200f, -texture[0].Height * scale / 200f));
 
                 List<Vertices> vertList = BayazitDecomposer.ConvexPartition(vert1);
                 FixtureFactory.AttachCompoundPolygon(vertList, .8f, Body);
@@ -253,7 +249,7 @@ namespace ZALRATIA
                 // still be drawn at its last position.
                 if (health >0)
                 {
-                                spriteBatch.Draw(texture[index], ConvertUnits.ToDisplayUnits(Body.Position), null, Color.White, Body.Rotation, new Vector2((float)(texture[index].Width / 2), (float)(texture[index].Height / 2)), scale, SpriteEffects.None, 0.0f);
+                                spriteBatch.Draw(texture[index], ConvertUnits.ToDisplayUnits(Body.Position), null, Color.White, Body.Rotation, new Vector2(texture[index].Width / 2, texture[index].Height / 2), scale, SpriteEffects.None, 0.0f);
 
              
                 }
@@ -319,11 +315,9 @@ namespace ZALRATIA
         /// </summary>
         public bool CollisionHandler(Fixture f1, Fixture f2, FarseerPhysics.Dynamics.Contacts.Contact contact)
         {
-            Vector2 birdsVelo = f1.Body.LinearVelocity;
-
             // Contacts with a combined speed of 2 or less do no damage, so resting blocks don't
             // wear down.
-            if (birdsVelo.Length() + f2.Body.LinearVelocity.Length() > 2f && BlockType != ZALRATIA.BlockType.UnBreakable)
+            if (f1.Body.LinearVelocity.Length() + f2.Body.LinearVelocity.Length() > 2f && BlockType != ZALRATIA.BlockType.UnBreakable)
             {
                 if (BlockType == ZALRATIA.BlockType.Ice && (string)f2.Body.UserData == "rock")
                 {
@@ -342,7 +336,7 @@ namespace ZALRATIA
                 // amount.
                 if (f2.CollisionCategories == Category.Cat1)
                 {
-                    health -= f2.Body.LinearVelocity.Length() /1;
+                    health -= f2.Body.LinearVelocity.Length();
                 }
             }
             return true;
@@ -358,8 +352,7 @@ namespace ZALRATIA
 
 
             Body.Dispose();
-            ScoreManager sm = ScoreManager.Instance();
-            sm.AddScores(score);
+            ScoreManager.Instance().AddScores(score);
             currentState = BlockState.Dead;
         }
 

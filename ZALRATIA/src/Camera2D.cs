@@ -79,29 +79,13 @@ namespace ZALRATIA
         /// </summary>
         public Matrix View
         {
-            get { return GetView(Position, 1f); }
-        }
-
-        public Matrix SimView
-        {
-            get { return GetView(ConvertUnits.ToSimUnits(Position), ConvertUnits.ToSimUnits(1f)); }
-        }
-
-        public Matrix SimProjection
-        {
             get
             {
                 Viewport viewport = graphics.Viewport;
-                return Matrix.CreateOrthographicOffCenter(0f, ConvertUnits.ToSimUnits(viewport.Width), ConvertUnits.ToSimUnits(viewport.Height), 0f, 0f, 1f);
+                return Matrix.CreateTranslation(-Position.X, -Position.Y, 0f) *
+                       Matrix.CreateScale(Zoom, Zoom, 1f) *
+                       Matrix.CreateTranslation(viewport.Width / 2f, viewport.Height / 2f, 0f);
             }
-        }
-
-        Matrix GetView(Vector2 centre, float unitsPerPixel)
-        {
-            Viewport viewport = graphics.Viewport;
-            return Matrix.CreateTranslation(-centre.X, -centre.Y, 0f) *
-                   Matrix.CreateScale(Zoom, Zoom, 1f) *
-                   Matrix.CreateTranslation(viewport.Width / 2f * unitsPerPixel, viewport.Height / 2f * unitsPerPixel, 0f);
         }
     }
 }

@@ -75,8 +75,7 @@ namespace ZALRATIA
             ScoreManager.Instance().GetData("LevelSaves");
             arrival = new ChapterButton(thaarrival, funinsunLocked, -1, false, swish, totalScore, 63);
 
-            int temper = ScoreManager.Instance().GetStars(21);
-            if (temper > 0)
+            if (ScoreManager.Instance().GetStars(21) > 0)
             {
                 locked = false;
             }
@@ -104,14 +103,11 @@ namespace ZALRATIA
             levelSelectionSong = content.Load<Song>("AudioData/In-Game");
             MediaPlayer.Play(levelSelectionSong);
             bgSound = content.Load<Song>("AudioData/Main_Menu");
-            string bgName = "LevelSelectionBG";
             // Only the first screen is changed, and the cast throws unless that screen is a
             // BackgroundScreen. The background must therefore be added before any other screen.
             foreach(var item in ScreenManager.GetScreens())
             {
-                var bg = (BackgroundScreen)item;
-                
-                bg.changeBG(bgName);
+                ((BackgroundScreen)item).changeBG("LevelSelectionBG");
                 break;
             }
 
@@ -195,11 +191,9 @@ namespace ZALRATIA
             // The stop, background swap and replay must run before base.OnCancel removes this
             // screen, while ScreenManager is still reachable.
             MediaPlayer.Stop();
-            string bgName = "startmenu_background";
             foreach (var item in ScreenManager.GetScreens())
             {
-                var bg = (BackgroundScreen)item;
-                bg.changeBG(bgName);
+                ((BackgroundScreen)item).changeBG("startmenu_background");
                 break;
             }
             MediaPlayer.Play(bgSound);

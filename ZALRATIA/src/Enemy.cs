@@ -52,7 +52,7 @@ namespace ZALRATIA
             nameOfBlock = details[0];
             // Editor coordinates are scaled, shifted by -800 in x and flipped about 746 in y
             // before conversion to simulation units.
-            Vector2 pos = ConvertUnits.ToSimUnits(new Vector2((float)(enemData.x * posMod.X - 800 + AddVectors.X), (float)(746 - (enemData.y * posMod.Y) + AddVectors.Y)));
+            Vector2 pos = ConvertUnits.ToSimUnits(new Vector2(enemData.x * posMod.X - 800 + AddVectors.X, 746 - (enemData.y * posMod.Y) + AddVectors.Y));
 
             texture = new List<Texture2D>(3);
             currentState = EnemyState.Normal;
@@ -63,13 +63,12 @@ namespace ZALRATIA
 
             scoreTex = content.Load<Texture2D>("s5000");
             maxHealth = 20;
-            health = 20;
+            health = maxHealth;
             // Loads four numbered frames named "name (1)" to "name (4)"; health selects frames 0
             // to 2.
             for (int i = 0; i < 4; i++)
             {
-                Texture2D handle = content.Load<Texture2D>("Enemies/" + nameOfBlock + " (" + (i + 1).ToString() + ')');
-                texture.Add(handle);
+                texture.Add(content.Load<Texture2D>("Enemies/" + nameOfBlock + " (" + (i + 1).ToString() + ')'));
             }
             // The collision box is shorter than the sprite, e.g. a 115-pixel-high texture gives a
             // 100-pixel-high body.

@@ -211,8 +211,7 @@ namespace ZALRATIA
             }
 
             //initialize poof
-            Texture2D poofArt = content.Load<Texture2D>("Balls/" + f + "Poof");
-            poof = new AnimatedSprite(spriteBat, poofArt, 10, new Vector2(1000, 1000));
+            poof = new AnimatedSprite(spriteBat, content.Load<Texture2D>("Balls/" + f + "Poof"), 10, new Vector2(1000, 1000));
             poof.LoadContent(content.Load<Dictionary<string, Rectangle>>("Balls/" + f + "PoofDic"));
 
 
@@ -580,7 +579,7 @@ namespace ZALRATIA
                     // Relies on the FruitState order: every state from Extra1 on, except Dead,
                     // shows the peel.
                     if(FState >= FruitState.Extra1 && FState != FruitState.Dead)
-                        spriteBatch.Draw(BananaPeel[(int)peelIndex], ConvertUnits.ToDisplayUnits(body.Position), null, new Color(255, 255, 255, alpha), body.Rotation, sprite[0].Origin, (float).7, SpriteEffects.None, 0f);
+                        spriteBatch.Draw(BananaPeel[(int)peelIndex], ConvertUnits.ToDisplayUnits(body.Position), null, new Color(255, 255, 255, alpha), body.Rotation, sprite[0].Origin, .7f, SpriteEffects.None, 0f);
                     else if(FState != FruitState.Dead)
                         baseDraw(spriteBatch, img, alpha);
                 }
@@ -634,7 +633,6 @@ namespace ZALRATIA
                     }
                     else if (FState == FruitState.Dead)
                     {
-                        FState = FruitState.Dead;
                         // The pieces are disposed once the fruit is dead.
                         part1.Dispose();
                         part2.Dispose();

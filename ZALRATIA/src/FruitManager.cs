@@ -138,7 +138,7 @@ namespace ZALRATIA
                             fruitIndex++;
                         try
                         {
-                            oldPos = new Vector2(fruitsList[fruitIndex].body.Position.X, fruitsList[fruitIndex].body.Position.Y);
+                            oldPos = fruitsList[fruitIndex].body.Position;
                             // The bounce target is 4 simulation units above the resting spot.
                             // EndAnimUpdate lerps between oldPos and newPos.
                             newPos = new Vector2(fruitsList[fruitIndex].body.Position.X, fruitsList[fruitIndex].body.Position.Y - 4);
@@ -404,7 +404,7 @@ namespace ZALRATIA
             // its own y axis.
             Vector2 origin = new Vector2(.5f, 0f); // define origin to be the top middle of the sprite (reletive since a sprite is 0-1 in x and y)
             Vector2 diff = b - a; //difference between point b and point a
-            var angle = (float)Math.Atan2((double)diff.Y, (double)diff.X) - (MathHelper.Pi / 2);
+            var angle = (float)Math.Atan2(diff.Y, diff.X) - (MathHelper.Pi / 2);
             // by default the y axis is in the direction of the sprite draw, so we rotate it Pi/2.
 
             Vector2 scl = new Vector2(0.6f, (diff.Length() / spr.Height)); 
@@ -588,21 +588,19 @@ namespace ZALRATIA
 
                         Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                             startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                        fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
+                        fruitsList[fruitIndex].SetPosition(pulledPosition);
 
-                        Vector2 dir = new Vector2(stick.X, stick.Y);
-                        
                             // With the stick pointing left, Atan alone gives the angle. Otherwise
                             // the angle is flipped by 180 degrees so the pocket faces away from
-                            // the pull. When dir.X is 0 the ratio is infinite and Atan returns
+                            // the pull. When stick.X is 0 the ratio is infinite and Atan returns
                             // ±π/2.
-                            if (dir.X < 0)
+                            if (stick.X < 0)
                             {
-                                slingrot = -(float)Math.Atan(dir.Y / dir.X);
+                                slingrot = -(float)Math.Atan(stick.Y / stick.X);
                             }
                             else
                             {
-                                slingrot = MathHelper.ToRadians(180) - (float)Math.Atan(dir.Y / dir.X);
+                                slingrot = MathHelper.ToRadians(180) - (float)Math.Atan(stick.Y / stick.X);
                             }
                 }
             }
@@ -625,7 +623,7 @@ namespace ZALRATIA
                 force.X = MathHelper.Clamp(force.X, -MaxForce, 0);
                 Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition( new Vector2(pulledPosition.X, pulledPosition.Y));
+                fruitsList[fruitIndex].SetPosition(pulledPosition);
             }
 
             if (keyboardState.IsKeyDown(Keys.Down) && fruitsList[fruitIndex].body.BodyType != BodyType.Dynamic)
@@ -637,7 +635,7 @@ namespace ZALRATIA
                 force.Y = MathHelper.Clamp(force.Y, -MaxForce, 0);
                 Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
+                fruitsList[fruitIndex].SetPosition(pulledPosition);
             }
 
             if (keyboardState.IsKeyDown(Keys.Up) && fruitsList[fruitIndex].body.BodyType != BodyType.Dynamic)
@@ -647,7 +645,7 @@ namespace ZALRATIA
                 force.Y = MathHelper.Clamp(force.Y, 0, MaxForce);
                 Vector2 pulledPosition = new Vector2(startPos.X + ConvertUnits.ToSimUnits(force.X / forcecutter),
                                                  startPos.Y - ConvertUnits.ToSimUnits(force.Y / forcecutter));
-                fruitsList[fruitIndex].SetPosition(new Vector2(pulledPosition.X, pulledPosition.Y));
+                fruitsList[fruitIndex].SetPosition(pulledPosition);
             }
 
         }
@@ -713,7 +711,7 @@ namespace ZALRATIA
             if (fruitIndex + 1 < fruitsList.Count)
             {
                 fruitIndex++;
-                oldPos = new Vector2(fruitsList[fruitIndex].body.Position.X, fruitsList[fruitIndex].body.Position.Y);
+                oldPos = fruitsList[fruitIndex].body.Position;
                 newPos = new Vector2(fruitsList[fruitIndex].body.Position.X, fruitsList[fruitIndex].body.Position.Y - 4);
             }
             else

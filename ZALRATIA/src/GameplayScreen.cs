@@ -429,10 +429,9 @@ namespace ZALRATIA
             if (gameWin && EndOfGame == false)
             {
                 scoreMan.SaveScores();
-                Sprite ChapterWonPlaceHolder = new Sprite(ChapWon);
                 ScreenManager.AddScreen(new GameWinScreen(" ", gameOverBG, this, LevelNo, true, Camera), ControllingPlayer);
                 // Level 21 also stacks a chapter-won screen on top of the win screen.
-                if (LevelNo == 21) { ScreenManager.AddScreen(new ChapterWin(" ", ChapterWonPlaceHolder, this, LevelNo), ControllingPlayer); }
+                if (LevelNo == 21) { ScreenManager.AddScreen(new ChapterWin(" ", new Sprite(ChapWon), this, LevelNo), ControllingPlayer); }
                 //Display ChapterWon Screen
 
                 MediaPlayer.MediaStateChanged -= MediaPlayer_MediaStateChanged;
@@ -462,7 +461,6 @@ namespace ZALRATIA
 
         public bool OnCollision(Fixture f1, Fixture f2, Contact contact)
         {
-            FarseerPhysics.Dynamics.BodyType type = f2.Body.BodyType;
             return true;
         }
 
@@ -478,7 +476,6 @@ namespace ZALRATIA
 
             spriteBatch.Draw(cataleft.Texture, new Vector2(-940, 366), null, Color.White, 0, cataleft.Origin, 0.4f, SpriteEffects.None, 0);
             spriteBatch.Draw(cataright.Texture, new Vector2(-920, 400), null, Color.White, 0, cataright.Origin, 0.4f, SpriteEffects.None, 0);
-            Vector2 MousePosition = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
 
             // Counter 12 means the full button sequence in CheatCode was completed.
             if(cheat==12)
@@ -505,9 +502,6 @@ namespace ZALRATIA
                 float alpha = MathHelper.Lerp(1f - TransitionAlpha, 1f, pauseAlpha / 2);
                 ScreenManager.FadeBackBufferToBlack(alpha);
             }
-
-            Matrix temp = Camera.SimProjection;
-            Matrix view = Camera.SimView;
 
         }
         /// <summary>

@@ -243,10 +243,9 @@ namespace ZALRATIA
 
             // The full-version background is restored before leaving, whichever mode the screen
             // opened in.
-            string BG = "LevelSelectionBG";
             foreach (BackgroundScreen s in ScreenManager.GetScreens())
             {
-                s.changeBG(BG);
+                s.changeBG("LevelSelectionBG");
                 break;
             }
 
@@ -325,10 +324,9 @@ namespace ZALRATIA
             if (trial == true && !Guide.IsTrialMode)
             {
                 ExitScreen();
-                string BG = "LevelSelectionBG";
                 foreach (BackgroundScreen s in ScreenManager.GetScreens())
                 {
-                    s.changeBG(BG);
+                    s.changeBG("LevelSelectionBG");
                     break;
                 }
             }

@@ -66,8 +66,7 @@ namespace ZALRATIA
         /// </summary>
         void CreditsSelected(object sender, PlayerIndexEventArgs e)
         { 
-            GameStateManagement.GameScreen[] gss=ScreenManager.GetScreens();
-            foreach (BackgroundScreen gs in gss) 
+            foreach (BackgroundScreen gs in ScreenManager.GetScreens()) 
             {
                 gs.changeBG("LevelSelectionBG");
                 break;
@@ -150,12 +149,6 @@ namespace ZALRATIA
         {
             if (IsActive)
             {
-                PlayerIndex? newPlayer = this.ControllingPlayer;
-                if (this.ControllingPlayer != null)
-                {
-                    PlayerIndex playerIndex = (PlayerIndex)this.ControllingPlayer;
-                }
-
                 if (Guide.IsTrialMode) // purchase logic
                 {
                     // Make sure this is happening on the FRONT edge of the press.
@@ -294,8 +287,7 @@ namespace ZALRATIA
             // and the player must press again.
             if (Storage.result.IsCompleted)
             {
-                GameStateManagement.GameScreen[] gss = ScreenManager.GetScreens();
-                foreach (BackgroundScreen gs in gss)
+                foreach (BackgroundScreen gs in ScreenManager.GetScreens())
                 {
                     gs.changeBG("LevelSelectionBG");
                     break;

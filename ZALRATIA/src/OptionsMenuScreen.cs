@@ -100,8 +100,7 @@ namespace ZALRATIA
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            GameStateManagement.GameScreen[] gss = ScreenManager.GetScreens();
-            foreach (BackgroundScreen gs in gss)
+            foreach (BackgroundScreen gs in ScreenManager.GetScreens())
             {
                 gs.changeBG("startmenu_background");
                 break;

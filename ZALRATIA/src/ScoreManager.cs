@@ -160,7 +160,6 @@ namespace ZALRATIA
         /// </summary>
         public LevelLib.ScoreData GetData(string filename)
         {
-            LevelLib.ScoreData f = new LevelLib.ScoreData(0,0);
             if (Storage.result.IsCompleted == true && !collected)
             {
                 scoreD = Storage.LoadData("LevelSaves");
@@ -173,7 +172,7 @@ namespace ZALRATIA
             }
             else
             {
-                return f;
+                return new LevelLib.ScoreData(0,0);
             } 
         }
         /// <summary>
@@ -189,8 +188,7 @@ namespace ZALRATIA
                 totalScores += d.score[i];
                 totalStars += d.stars[i];
             }
-            LevelLib.ScoreData k = new ScoreData(totalScores,totalStars);
-            return k;
+            return new ScoreData(totalScores,totalStars);
         }
         public int GetHStars()
         {
