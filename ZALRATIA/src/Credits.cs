@@ -20,7 +20,7 @@ namespace ZALRATIA
         PauseButton restartGameMenuEntry;
         PauseButton quitGameMenuEntry;
         private float ypos;
-        private double tp;
+        private double timePassed;
         public Credits()
             : base(" ")
         {
@@ -58,11 +58,11 @@ namespace ZALRATIA
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             // Records the first update time; scrolling starts one second later.
-            if (tp == 0)
+            if (timePassed == 0)
             {
-                tp = gameTime.TotalGameTime.TotalSeconds;
+                timePassed = gameTime.TotalGameTime.TotalSeconds;
             }
-            if (gameTime.TotalGameTime.TotalSeconds > tp+1)
+            if (gameTime.TotalGameTime.TotalSeconds > timePassed+1)
             {
                 // Moves up one pixel per update, clamped so the text travels at most 700 pixels up
                 // and never below its start.

@@ -35,12 +35,12 @@ namespace ZALRATIA
         InputAction menuSelect;
         InputAction menuCancel;
 
-        InputAction menusDown;
-        InputAction menusUp;
-        InputAction menusLeft;
-        InputAction menusRight;
+        InputAction levelsDown;
+        InputAction levelsUp;
+        InputAction levelsLeft;
+        InputAction levelsRight;
 
-        bool lvls;
+        bool levelsMover;
         bool disableBack;
 
         List<MenuEntry> menuEntries = new List<MenuEntry>();
@@ -114,22 +114,22 @@ namespace ZALRATIA
         {
             // Turns on grid mode, so HandleInput uses the four actions below instead of menuUp and
             // menuDown.
-            lvls = true;
-            menusUp = new InputAction(
+            levelsMover = true;
+            levelsUp = new InputAction(
                 new Buttons[] { Buttons.DPadUp },
                 new Keys[] { Keys.Up },
                 true);
 
-            menusDown = new InputAction(
+            levelsDown = new InputAction(
                 new Buttons[] { Buttons.DPadDown },
                 new Keys[] { Keys.Down },
                 true);
-            menusLeft = new InputAction(
+            levelsLeft = new InputAction(
                 new Buttons[] { Buttons.DPadLeft },
                 new Keys[] { Keys.Left },
                 true);
 
-            menusRight = new InputAction(
+            levelsRight = new InputAction(
                 new Buttons[] { Buttons.DPadRight },
                 new Keys[] { Keys.Right },
                 true);
@@ -191,19 +191,19 @@ namespace ZALRATIA
             // actually provided the input. We pass that through to our Selected and
             // Cancelled events, so they can tell which player triggered them.
 
-            if (lvls == true)
+            if (levelsMover == true)
             {
                 // In grid mode, up and down jump by 7, one row of the level grid. Wrapping goes to
                 // the last or first entry, not to the same column. With 21 entries, up from 3
                 // gives -4, so the selection lands on 20. Down from 16 gives 23, so it lands on 0.
-                if (menusUp.Evaluate(input, ControllingPlayer, out playerIndex))
+                if (levelsUp.Evaluate(input, ControllingPlayer, out playerIndex))
                 {
                     selectedEntry -= 7;
 
                     if (selectedEntry < 0)
                         selectedEntry = menuEntries.Count - 1;
                 }
-                if (menusDown.Evaluate(input, ControllingPlayer, out playerIndex))
+                if (levelsDown.Evaluate(input, ControllingPlayer, out playerIndex))
                 {
                     selectedEntry += 7;
 
@@ -214,14 +214,14 @@ namespace ZALRATIA
                     // without it.
                     OnMenuOver(selectedEntry, playerIndex);
                 }
-                if (menusLeft.Evaluate(input, ControllingPlayer, out playerIndex))
+                if (levelsLeft.Evaluate(input, ControllingPlayer, out playerIndex))
                 {
                     selectedEntry -= 1;
 
                     if (selectedEntry < 0)
                         selectedEntry = menuEntries.Count - 1;
                 }
-                if (menusRight.Evaluate(input, ControllingPlayer, out playerIndex))
+                if (levelsRight.Evaluate(input, ControllingPlayer, out playerIndex))
                 {
                     selectedEntry += 1;
 

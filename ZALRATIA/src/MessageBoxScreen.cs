@@ -24,7 +24,7 @@ namespace ZALRATIA
 
         InputAction menuSelect;
         InputAction menuCancel;
-        bool check;
+        bool showText;
 
         #endregion
 
@@ -49,13 +49,13 @@ namespace ZALRATIA
         { }
 
         /// <summary>
-        /// The ch value is ignored. This overload only sets check, which picks "gradient2" as the
-        /// background and turns on drawing of the message text.
+        /// The ch value is ignored. This overload only sets showText, which picks "gradient2" as
+        /// the background and turns on drawing of the message text.
         /// </summary>
         public MessageBoxScreen(string message, int ch)
             : this(message, true)
         {
-            check = true;
+            showText = true;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace ZALRATIA
                 // gradientTex is always "UI/areyousure". It only sets the centering, so gradient2
                 // is also placed by this texture's size.
                 gradientTex = content.Load<Texture2D>("UI/areyousure");
-                if (!check)
+                if (!showText)
                 {
                     gradientTexture = content.Load<Texture2D>("UI/areyousure");
                 }
@@ -183,8 +183,8 @@ namespace ZALRATIA
             spriteBatch.Begin();
 
             spriteBatch.Draw(gradientTexture, gradientOrigin, color);
-            // Without check, only the texture is drawn and the message string is not shown.
-            if (check)
+            // Without showText, only the texture is drawn and the message string is not shown.
+            if (showText)
             {
                 spriteBatch.DrawString(font, message, textPosition, color);
             }
